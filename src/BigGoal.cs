@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class BigGoal : MonoBehaviour,IAbility
+{
+
+    private float targetScale = 1.2f;
+    private float spellDoration = 5f;
+    public GameObject targetGoal;
+    SizeChanger resizer;
+
+    public void RevertChanges()
+    {
+       resizer.RevertResize();
+       Destroy(this);
+    }
+    public void Use()
+    {
+        Debug.Log(targetGoal.name+" <<<<<<<< SMALL GOAL USED");
+        resizer = new SizeChanger(targetGoal.gameObject,new Vector2(this.transform.localScale.x,this.transform.localScale.y*1.2f));
+        resizer.ApplyResize(true);
+        LeanTween.delayedCall(spellDoration,RevertChanges);
+        SoundBoard.PlaySoundEffect(SoundEffect.POWERUP_BIG);
+    }
+
+    public void SetTarget(GameObject target)
+    {
+        targetGoal = target.gameObject;
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CategoryLoader : MonoBehaviour
+{
+    [SerializeField]
+    CategoryItem[] items;
+
+    [SerializeField]
+    Sprite[] spritesToShow;
+
+    private void Awake()
+    {
+        int index = 0;
+        foreach (Sprite item in spritesToShow)
+        {
+            items[index].shownItem.sprite = item;
+            index++;
+        }
+    }
+}

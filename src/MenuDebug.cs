@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class MenuDebug : MonoBehaviour
+{
+    public void ResetData()
+    {
+        PlayerPrefs.DeleteAll();
+        SceneManager.LoadScene("Menu");
+    }
+    public void AddMissionProgres(int missionIdx)
+    {
+        PlayerData.GetData().AddMissionProgress(missionIdx, 500);
+    }
+
+    public void AddRating()
+    {
+        PlayerData.GetData().AddRating(50);
+        SceneManager.LoadScene("Menu");
+    }
+}
