@@ -223,7 +223,7 @@ public class AIController : MonoBehaviour
         if (isBallInFront() && DistanceToBall() < 1.2f)
         {
             // When not WAITING, this returns out of Update.
-            if (footballPlayer.kickingState != FootballPlayer.KickingState.WAITING) return;
+            if (footballPlayer.kickingState != KickingState.NONE) return;
             Kick();
         }
 

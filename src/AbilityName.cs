@@ -3,6 +3,7 @@
 /// </summary>
 public enum AbilityName
 {
+    BLANK = -1,
     FREEZE_CHARACTER,
     FREEZE_BALL, 
     BIG_GOAL,

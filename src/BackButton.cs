@@ -11,7 +11,7 @@ public class BackButton : MonoBehaviour {
 	/// Performs its corresponding action upon clicking.
 	/// </summary>
 	public void PerformAction() {
-		if (curr_action == BackButtonAction.BACK_TO_MENU) {
+		if (curr_action == BackButtonAction.TO_MENU) {
 			screenManger.BackToMenu();
 		} else {
 			screenManger.PreviousScreen();

@@ -2,7 +2,6 @@ using Assets.SimpleLocalization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static DataManager;
 
 public class CategoryItem : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System;
 using UnityEditor;
 #endif
 using UnityEngine;
-using UnityEngine.Networking;
  
 [ExecuteInEditMode]
 public class DataSync : MonoBehaviour

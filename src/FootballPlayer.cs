@@ -156,7 +156,7 @@ public class FootballPlayer : MonoBehaviour
 
         float shootingSpeed = animator.GetParameter(1).defaultFloat;
 
-        SoundBoard.PlaySoundEffect((SoundEffect)UnityEngine.Random.Range((int)SoundEffect.HEAD_0, (int)SoundEffect.HEAD_1 + 1));
+        SoundBoard.PlaySoundEffect((SoundEffect)UnityEngine.Random.Range((int)SoundEffect.HEADER_1, (int)SoundEffect.HEADER_2 + 1));
 
         animator.SetTrigger(kickType == KickingState.HIGH_KICK ? "HighKick" : "LowKick");
         kickingState = kickType;
@@ -209,7 +209,7 @@ public class FootballPlayer : MonoBehaviour
             return;
 
         int random = UnityEngine.Random.Range(0, 2);
-        SoundBoard.PlaySoundEffect(SoundEffect.JUMP_0 + random);
+        SoundBoard.PlaySoundEffect(SoundEffect.GRASS_JUMP_1 + random);
 
         animator.SetTrigger("Jump");
 

@@ -345,7 +345,7 @@ public class GameManager : MonoBehaviour
 
             //Play match won win
             var anouncerLine = Random.Range(0, 4) == 0
-                ? (int) SoundEffect.ANNOUNCER_75
+                ? (int) SoundEffect.GOAL_REACTION_3
                 : Random.Range(12, 14);
             SoundBoard.PlaySoundEffect(SoundEffect.VICTORY);
             //play goal commentary

@@ -40,7 +40,7 @@ public class HeadCollider : MonoBehaviour
         Vector2 direction = new Vector2(directionX, directionY);
         if (ball.transform.position.x < transform.position.x)
             direction.x = -direction.x;
-        SoundBoard.PlaySoundEffect(Random.Range(0, 2) == 0 ? SoundEffect.BALL_HEADER_2 : SoundEffect.BALL_HEADER_1);
+        SoundBoard.PlaySoundEffect(Random.Range(0, 2) == 0 ? SoundEffect.HEADER_2 : SoundEffect.HEADER_1);
 
         ball.PushBall(direction, headerStrength);
     }

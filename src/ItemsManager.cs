@@ -89,7 +89,7 @@ public class ItemsManager : MonoBehaviour {
 		int itemIndex = 0; // index of the json file, not on the JSON tag
 		int categoryItemsAmount = (category == Customizable.FACE)? 10 : 14; // Faces have different amount of sets
 		// Gets the first item of that category
- 		if (category <= Customizable.BOOTOUTLINES) {
+ 		if (category <= Customizable.FACE) {
 			itemIndex += ITEMS_PER_CATEGORY * (int)category;
 		} else {
 			itemIndex += (ITEMS_PER_CATEGORY * (int)category) - 4;

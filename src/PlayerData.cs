@@ -137,7 +137,7 @@ public class PlayerData
         int startingIndex = 0;
         int length = category == Customizable.FACE ? ABILITY_COUNT : 14;
         
-        if (category <= Customizable.SHIELD)
+        if (category <= Customizable.FACE)
         {
             startingIndex += ((int)category * 14);
         }
@@ -278,7 +278,7 @@ public class PlayerData
         missionsBigRewardProgress = progress;
     }
 
-    public void AddMissionProgress(MissionType missionType, int progress)
+    public void AddMissionProgress(MissionType missionType, int progress = 1)
     {
         int missionId = ((int)missionType) * 3 - 2;
         int ctr = 0;
@@ -483,7 +483,7 @@ public class PlayerData
         achievementTiers[(int)achievement] = tier;
         SaveAchievements();
     }
-    public void AddAchievementProgress(AchievementType achievement, int progress)
+    public void AddAchievementProgress(AchievementType achievement, int progress = 1)
     {
         achievementProgress[(int)achievement] += progress;
         SaveAchievements();

@@ -31,13 +31,13 @@ public class ShoeCollider : MonoBehaviour {
 	private void OnTriggerEnter2D(Collider2D other) {
 		if (other.tag == "Ball") {
 			parentPlayer.SetBallColider(other.gameObject);
-			if (parentPlayer.kickingState != KickingState.NORMAL && parentPlayer.kickBallAvailable) {
+			if (parentPlayer.kickingState != KickingState.NONE && parentPlayer.kickBallAvailable) {
 				parentPlayer.kickBallAvailable = false;
 				parentPlayer.KickBall();
 			}
 		} else if (other.tag == "Player") {
 				parentPlayer.collidingEnemy = other.GetComponent<FootballPlayer>();
-				if (parentPlayer.canStun && parentPlayer.kickingState != KickingState.NORMAL) {
+				if (parentPlayer.canStun && parentPlayer.kickingState != KickingState.NONE) {
 					parentPlayer.StunEnemy();
 				}
 		} else if (other.name == "Floor") {

@@ -112,7 +112,7 @@ public class ShopItem : MonoBehaviour
         int row = this.itemIdx - (this.itemIdx % 4);
         for (int i = row; i < row + 4; i++) {
             ShopItem item = this.shopScreen.shopItems[i];
-            if (item.packType >= PackType.ABILITY_CARD) {
+            if (item.packType >= PackType.HATS) {
                 item.IsPackRefreshing();
             }
             generateList.Remove(item.packType);
@@ -122,7 +122,7 @@ public class ShopItem : MonoBehaviour
     }
 
     public ShopItem Init(Sprite sprite, int price, int idx) {
-        if (this.packType == PackType.EMPTY) {
+        if (this.packType == PackType.NONE) {
             this.gameObject.SetActive(false);
         } else {
             this.contentImage.sprite = sprite;

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>
+/// Runs the host as a player would: a new process on a data folder, fed commands on standard
+/// input; returns what it printed.
+/// </summary>
+public sealed class HostRun : IDisposable
+{
+    public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    public string Run(string commands)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+        };
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+        start.ArgumentList.Add("--data");
+        start.ArgumentList.Add(DataFolder);
+        using Process process = Process.Start(start);
+        Queue<string> errors = new Queue<string>();
+        process.ErrorDataReceived += (sender, e) =>
+        {
+            lock (errors)
+            {
+                errors.Enqueue(e.Data);
+                if (errors.Count > 30) errors.Dequeue();
+            }
+        };
+        process.BeginErrorReadLine();
+        process.StandardInput.Write(commands.Replace("\r", "") + "\nquit\n");
+        process.StandardInput.Close();
+        string output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        if (process.ExitCode != 0) throw new Exception("host failed (" + process.ExitCode + "):\n" + output + "\n" + string.Join("\n", errors));
+        return output;
+    }
+
+    /// <summary>
+    /// The part of the output after the last "show" header before the given one (1-based).
+    /// </summary>
+    public static string Show(string output, int number)
+    {
+        string[] parts = output.Split("== scene ");
+        return parts[number];
+    }
+
+    public void Dispose()
+    {
+        if (Directory.Exists(DataFolder)) Directory.Delete(DataFolder, true);
+    }
+}
