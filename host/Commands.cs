@@ -190,7 +190,7 @@ public class Commands
                         output.WriteLine("input " + path + ": " + field.text);
                         break;
                     case Image image when image.sprite != null && !(c is Selectable):
-                        output.WriteLine("image " + path + ": " + image.sprite.name + (image.fillAmount < 1 ? " fill " + F(image.fillAmount) : ""));
+                        output.WriteLine("image " + path + ": " + image.sprite.name + Pixels(image.sprite.texture) + (image.fillAmount < 1 ? " fill " + F(image.fillAmount) : ""));
                         break;
                     case SpriteRenderer sprite when sprite.sprite != null:
                         output.WriteLine("sprite " + path + ": " + sprite.sprite.name + " at " + go.transform.position + " scale " + go.transform.lossyScale);
@@ -206,7 +206,8 @@ public class Commands
                         break;
                     case FootballPlayer player:
                         output.WriteLine("player " + path + " at " + go.transform.position + " scale " + go.transform.localScale
-                            + (player.GetComponent<Rigidbody2D>().constraints == RigidbodyConstraints2D.FreezeAll ? " frozen" : ""));
+                            + (player.GetComponent<Rigidbody2D>().constraints == RigidbodyConstraints2D.FreezeAll ? " frozen" : "")
+                            + " kick " + F(player.kickStrength) + " speed " + F(player.movementSpeed) + " jump " + F(player.jumpHeight));
                         break;
                     case Ball ball:
                         output.WriteLine("ball at " + go.transform.position + (ball.IsStopped() ? " stopped" : ""));
@@ -226,6 +227,17 @@ public class Commands
     {
         if (skeleton.Skin == null) return "no skin";
         return skeleton.Skin.Parts.Count > 0 ? string.Join(", ", skeleton.Skin.Parts) : skeleton.Skin.Name;
+    }
+
+    /// <summary>
+    /// A texture's pixels, top row first: '#' where a pixel shows, '.' where it is clear.
+    /// </summary>
+    static string Pixels(Texture2D texture)
+    {
+        if (texture == null) return "";
+        Color[] pixels = texture.GetPixels();
+        return " " + string.Join("|", Enumerable.Range(0, texture.height).Reverse().Select(y =>
+            new string(pixels.Skip(y * texture.width).Take(texture.width).Select(p => p.a > 0 ? '#' : '.').ToArray())));
     }
 
     static string F(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);

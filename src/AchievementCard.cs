@@ -43,9 +43,9 @@ public class AchievementCard : MonoBehaviour {
 	}
 	public void Init(Achievement loadedAchievement, Sprite sprite) {
 		// Gets the original values before customization
-		originalBarSprite = progressBarPanel.sprite; 
-		originalBg = panelButton.image.sprite;
-		originalButtonSprite = claimButton.sprite;
+		originalBarSprite ??= progressBarPanel.sprite; 
+		originalBg ??= panelButton.image.sprite;
+		originalButtonSprite ??= claimButton.sprite;
 
 		this.loadedAchievement = loadedAchievement;
 

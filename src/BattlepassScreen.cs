@@ -159,6 +159,7 @@ public class BattlepassScreen : MonoBehaviour
 
         int exp = PlayerData.GetData().experience;
         Debug.Log("Expier " + exp);
+        claimedTiers = PlayerData.GetData().battlepassClaims;
 
         if (exp > tiersTargetSum[tiersTargetSum.Length - 1])
         {
@@ -174,7 +175,6 @@ public class BattlepassScreen : MonoBehaviour
 
         progressBar.maxValue = battlepasTiers.Length * 1;
 
-        claimedTiers = PlayerData.GetData().battlepassClaims;
         reachedTier = 0;
         for (int i = 0; i < battlepasTiers.Length; i++)
         {

@@ -78,6 +78,7 @@ public class BattlepassTier : MonoBehaviour {
 
 	public void SetClaimed() {
 		this.greenOverlay.SetActive(true);
+		this.claimOverlay.SetActive(false);
 		this.reward.SetActive(false);
 		this.greenHandle.SetActive(true);
 		this.greenLink.SetActive(true);

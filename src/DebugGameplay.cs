@@ -52,6 +52,7 @@ public class DebugGameplay : MonoBehaviour
     void Start()
     {
         aiController.onClick.AddListener(ToggleAI);
+        jumpingChanger.onClick.AddListener(ChangeJumping);
     }
 
     public void ChangeBallPush()

@@ -105,7 +105,7 @@ public class LeaderboardManager : MonoBehaviour
         Player[] generatedPlayers = new Player[LEADERBOARD_SIZE];
 
         int downRange = rewardManager.GetCurrentRankTreshold();
-        int upperRange = rewardManager.GetRankTreshold(rewardManager.GetCurrentRank() + 1);
+        int upperRange = rewardManager.GetRankTreshold(rewardManager.GetCurrentRank());
 
         int rank = rewardManager.GetCurrentRank();
 
@@ -152,7 +152,7 @@ public class LeaderboardManager : MonoBehaviour
     {
         Debug.Log("REFRESH <<<<<<<<<<");
         int downRange = rewardManager.GetCurrentRankTreshold();
-        int upperRange = rewardManager.GetRankTreshold(rewardManager.GetCurrentRank() + 1);
+        int upperRange = rewardManager.GetRankTreshold(rewardManager.GetCurrentRank());
         int rank = rewardManager.GetCurrentRank();
         if (rank == rewardManager.GetMaxRank()) //trenutni je najveci
         {

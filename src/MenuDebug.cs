@@ -6,6 +6,7 @@ public class MenuDebug : MonoBehaviour
     public void ResetData()
     {
         PlayerPrefs.DeleteAll();
+        PlayerData.data = null;
         SceneManager.LoadScene("Menu");
     }
     public void AddMissionProgres(int missionIdx)

@@ -96,7 +96,7 @@ public class MenuManager : MonoBehaviour
 
     public void SaveSkin()
     {
-        var currEquip = wardrobeScreen.GetCurrentEquip();
+        var currEquip = new Equip(wardrobeScreen.GetCurrentEquip().items, true);
         playerData.SaveSkin(currEquip);
         skinChanger.SetSkin(currEquip);
         wardrobeScreen.EquipSelected();

@@ -86,10 +86,10 @@ public class MissionsScreen : MonoBehaviour
     void SetBigRewardProgress(int progress)
     {
         bigRewardProgress = progress;
+        playerData.SaveBigRewardProgress(bigRewardProgress);
 
         if (bigRewardProgress < BIG_REWARD_TARGET)
         {
-            playerData.SaveBigRewardProgress(bigRewardProgress);
             completeMissionsText.text = bigRewardProgress + " / " + BIG_REWARD_TARGET;
         }
         else
@@ -332,7 +332,7 @@ public class MissionsScreen : MonoBehaviour
         }
         List<int> shuffledMissionList = new List<int>();
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < (missionTypeId == 0 ? 1 : 3); i++)
         {
             if (!playerData.missionsUsed[missionId+i])
             {

@@ -29,7 +29,7 @@ public class PlayerData
 
     public int[] activeMissions = new int[4];
     public int[] activeMissionsProgress = new int[4];
-    static PlayerData data;
+    internal static PlayerData data;
 
     public int[] achievementTiers;
     public int[] achievementProgress;
@@ -150,7 +150,7 @@ public class PlayerData
 
         for (int i = startingIndex; i < startingIndex + length; i++)
         {
-            if (i == length)
+            if (i == ownedItems.Length)
             {
                 Debug.Log(i + " iCounts: " + length);
                 return 0;

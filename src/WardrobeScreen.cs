@@ -22,7 +22,7 @@ public class WardrobeScreen : MonoBehaviour
 
     public void Init(Equip equip) {
         savedEquip = new Equip(equip.items, true);
-        skinChanger.Init(equip);
+        skinChanger.Init(new Equip(equip.items, true));
         statsPanel.Init(equip);
         itemsManager = ItemsManager.GetManager();
         playerNameText.GetComponent<LocalizedText>().LocalizationKey =
@@ -136,7 +136,7 @@ public class WardrobeScreen : MonoBehaviour
         savedEquip.SetItem(selectedItem.item.category, null);
         DeselectItem(selectedItem);
         deselectButton.gameObject.SetActive(false);
-        statsPanel.SaveChanges();
+        menuManager.SaveSkin();
         SelectButton.gameObject.SetActive(false);
     }
 

@@ -9,6 +9,7 @@ namespace Assets.SimpleLocalization
     {
         string localizationKey;
         string additionalText = "";
+        string localizedIn;
 
         public string LocalizationKey
         {
@@ -37,9 +38,13 @@ namespace Assets.SimpleLocalization
         {
         }
 
+        /// <summary>
+        /// Localizes again only if the language changed since the key was set, so a text that the
+        /// game filled in after setting the key is kept.
+        /// </summary>
         void Start()
         {
-            Localize();
+            if (localizedIn != LocalizationManager.Language) Localize();
             LocalizationManager.LocalizationChanged += Localize;
         }
 
@@ -50,6 +55,7 @@ namespace Assets.SimpleLocalization
 
         void Localize()
         {
+            localizedIn = LocalizationManager.Language;
             GetComponent<TMP_Text>().text = LocalizationManager.Localize(localizationKey) + additionalText;
         }
     }

@@ -227,10 +227,12 @@ namespace UnityEngine
             {
                 more = co.routine.MoveNext();
             }
-            catch
+            catch (Exception e)
             {
+                // As in Unity, an exception ends only its coroutine and is logged.
                 co.done = true;
-                throw;
+                Debug.LogError(e);
+                return;
             }
             if (!more)
             {
