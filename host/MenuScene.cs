@@ -78,7 +78,7 @@ public static partial class Scenes
 
         // The main screen: the character, the name and the ways to the other screens.
         GameObject main = m.main.gameObject;
-        SkinChanger character = Character("Character", main);
+        SkinChanger character = UICharacter("Character", main);
         TextMeshProUGUI playerName = Text("PlayerName", main);
         Button playButton = Switcher("PlayButton", main, m.play, m.menuManager.CompleteMenuTutorial);
         Button wardrobeButton = Switcher("WardrobeButton", main, m.wardrobe);
@@ -93,7 +93,7 @@ public static partial class Scenes
         // character), statsPanel (here with no bars) and playerNameText (with its LocalizedText).
         // Set here so that the menu starts without BuildWardrobe, which fills in the rest.
         m.wardrobeScreen = m.wardrobe.gameObject.AddComponent<WardrobeScreen>();
-        m.wardrobeScreen.skinChanger = Character("WardrobeCharacter", m.wardrobe.gameObject);
+        m.wardrobeScreen.skinChanger = UICharacter("WardrobeCharacter", m.wardrobe.gameObject);
         m.wardrobeScreen.statsPanel = UI<StatsPanel>("Stats", m.wardrobe.gameObject);
         Set(m.wardrobeScreen.statsPanel, "statsBars", new StatsBar[0]);
         TextMeshProUGUI itemName = Text("ItemName", m.wardrobe.gameObject);
@@ -182,19 +182,6 @@ public static partial class Scenes
         Set(topPanel, "coinText", Text("Coins", coinBar, "0"));
         Set(topPanel, "expText", Text("Experience", expBar, "0"));
         return topPanel;
-    }
-
-    /// <summary>
-    /// A character drawn on the UI, dressed by its SkinChanger.
-    /// </summary>
-    static SkinChanger Character(string name, GameObject parent)
-    {
-        SkeletonGraphic graphic = UI<SkeletonGraphic>(name, parent);
-        graphic.Initialize(Art.Character());
-        SkinChanger skinChanger = graphic.gameObject.AddComponent<SkinChanger>();
-        Set(skinChanger, "isUI", true);
-        Set(skinChanger, "skeletonGraphics", graphic);
-        return skinChanger;
     }
 
     /// <summary>

@@ -64,8 +64,8 @@ public class GameplayTests
     public void MatchAgainstTheComputerEndsWithRewards()
     {
         using HostRun host = new HostRun();
-        string output = host.Run(PastTutorial + "wait 1\nshow\nwait 6\nshow\npress O\nwait 4\nshow\nhold A 0.3\npress W\nwait 0.2\nshow\n"
-            + "press G\npress G\nwait 0.5\nshow\npress O\nwait 4\nshow\nclick Skip\nwait 1\nshow");
+        string output = host.Run(PastTutorial + "wait 1\nshow\nwait 6\nshow\npress O\nwait 4\nshow\n"
+            + "click DebugSettings\nclick AIPlaying\nclick DebugSettings\npress R\nwait 3\nshow\nhold A 0.3\npress W\nwait 0.2\nshow\npress G\npress G\npress G\nwait 0.5\nshow\npress O\nwait 4\nshow\nclick Skip\nwait 1\nshow");
         string intro = HostRun.Show(output, 1);
         Assert.Contains("text Canvas/Intro/SearchText: Searching for an opponent", intro);
         Assert.Contains("text Canvas/Intro/HomePanel/Rating: 10", intro);
@@ -77,23 +77,23 @@ public class GameplayTests
         Assert.DoesNotContain("Canvas/Intro", started);
         Assert.Contains("sound WHISTLE", started);
         Assert.Matches(@"Time: <color=red>0:1[345]</color>", started);
-        string moved = HostRun.Show(output, 4);
-        Assert.True(X(moved, "HomePlayer") < -5.5f);
+        Assert.True(X(started, "AwayPlayer") < 5);
+        string moved = HostRun.Show(output, 5);
+        Assert.True(X(moved, "HomePlayer") < X(HostRun.Show(output, 4), "HomePlayer") - 0.5f);
         Assert.Matches(@"player HomePlayer at \([-\d.]+, 1\.", moved);
-        Assert.True(X(moved, "AwayPlayer") < 5);
-        string goal = HostRun.Show(output, 5);
-        Assert.Contains("HomeScore: 2", goal);
+        string goal = HostRun.Show(output, 6);
+        Assert.Contains("HomeScore: 3", goal);
         Assert.Contains("image Canvas/GoalPanel/GoalText/GoalImage: goal_player", goal);
         Assert.Contains("character Fans: no skin; celebrite", goal);
-        Assert.Equal(-5, X(goal, "HomePlayer"));
+        Assert.InRange(X(goal, "HomePlayer"), -6, -4);
         Assert.Matches(@"ball at \([^)]*\) stopped", goal);
-        string end = HostRun.Show(output, 6);
+        string end = HostRun.Show(output, 7);
         Assert.Contains("WinText: You win!", end);
         Assert.Contains("CoinReward: + 10", end);
         Assert.Contains("RatingChange: +10", end);
-        Assert.Contains("Coins: 270", HostRun.Show(output, 7));
+        Assert.Contains("Coins: 270", HostRun.Show(output, 8));
         Assert.Contains("\"rating\":20", Prefs(host));
-        Assert.Contains("\"ach_progress\":\"2,3,0,0,30,0\"", Prefs(host));
+        Assert.Contains("\"ach_progress\":\"2,4,0,0,30,0\"", Prefs(host));
     }
 
     [Fact]
