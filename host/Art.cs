@@ -13,6 +13,7 @@ public static class Art
 {
     static readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
     static SkeletonData skeletonData;
+    static List<(string asset, Customizable category, int cards)> items;
     static AudioClip[] effects;
     static AudioClip[] songs;
 
@@ -36,19 +37,18 @@ public static class Art
     public static Sprite[] Sprites(params string[] names) => names.Select(n => Sprite(n)).ToArray();
 
     /// <summary>
-    /// The items data: asset name and category of each item, in file order.
+    /// The items data: asset name, category and cards needed of each item, in file order.
     /// </summary>
-    public static List<(string asset, Customizable category)> Items()
+    public static List<(string asset, Customizable category, int cards)> Items()
     {
+        if (items != null) return items;
         int[] counts = { 14, 14, 10, 14, 14 };
-        List<(string, Customizable)> items = new List<(string, Customizable)>();
-        int index = 0;
+        items = new List<(string, Customizable, int)>();
         foreach (JToken item in JObject.Parse(File.ReadAllText(DataFile("Items.json")))["Items"])
         {
             int category = 0, start = 0;
-            while (index >= start + counts[category]) start += counts[category++];
-            items.Add(((string)item["asset name"], (Customizable)category));
-            index++;
+            while (items.Count >= start + counts[category]) start += counts[category++];
+            items.Add(((string)item["asset name"], (Customizable)category, (int)item["Unlock card req"]));
         }
         return items;
     }
@@ -61,7 +61,7 @@ public static class Art
         skeletonData = new SkeletonData();
         skeletonData.Skins.Add(new Skin("default"));
         skeletonData.Skins.Add(new Skin("full_skins/full_skin_1"));
-        foreach ((string asset, Customizable category) in Items())
+        foreach ((string asset, Customizable category, int cards) in Items())
             skeletonData.Skins.Add(new Skin(SkinFolders[(int)category] + asset));
         foreach (FieldInfo field in typeof(Animation).GetFields(BindingFlags.Public | BindingFlags.Static))
             if (field.Name != "BASE_FOLDER")

@@ -355,20 +355,12 @@ public static partial class Scenes
         tap.gameObject.SetActive(false);
         TutorialPhase[] phases = new TutorialPhase[6];
         for (int i = 0; i < phases.Length; i++)
-        {
-            TutorialPhase phase = phases[i] = Panel("Phase" + (i + 1), root, false).AddComponent<TutorialPhase>();
-            phase.textKey = "Tutorial_" + (i + 1);
-            phase.clickToContinue = true;
-            Set(phase, "linkedObjects", i >= 1 && i <= controls.Length ? new[] { controls[i - 1] } : new GameObject[0]);
-            Set(phase, "clickToCancel", new GameObject[0]);
-        }
+            phases[i] = Phase(root, "Phase" + (i + 1), "Tutorial_" + (i + 1), true, true, true,
+                i >= 1 && i <= controls.Length ? new[] { controls[i - 1] } : new GameObject[0]);
         return Make<TutorialManager>("TutorialManager", root, tutorial =>
         {
             tutorial.tutorialPhases = phases;
-            Set(tutorial, "overlay", overlay);
-            Set(tutorial, "descriptionText", description);
-            Set(tutorial, "tapToContinue", tap);
-            Set(tutorial, "tapObject", tap.gameObject);
+            TutorialTexts(tutorial, overlay, description, tap);
         });
     }
 

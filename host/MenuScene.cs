@@ -115,18 +115,16 @@ public static partial class Scenes
         tap.gameObject.SetActive(false);
         TutorialManager tutorial = Make<TutorialManager>("MenuTutorial", m.canvas);
         GameObject[] missionButtons = { missionsButton.gameObject, achievementsButton.gameObject };
-        Set(tutorial, "overlay", overlay);
-        Set(tutorial, "descriptionText", description);
-        Set(tutorial, "tapToContinue", tap);
-        Set(tutorial, "tapObject", tap.gameObject);
+        TutorialTexts(tutorial, overlay, description, tap);
+        GameObject phases = tutorial.gameObject;
         tutorial.tutorialPhases = new[]
         {
-            Phase(tutorial, "Welcome", "Tutorial_7", true, true),
-            Phase(tutorial, "Shop", "Tutorial_8", true, true, shopButton.gameObject),
-            Phase(tutorial, "Wardrobe", "Tutorial_9", true, true, wardrobeButton.gameObject),
-            Phase(tutorial, "Skills", "Tutorial_10", true, true, playButton.gameObject),
-            Phase(tutorial, "Rewards", "Tutorial_11", false, false, missionButtons),
-            Phase(tutorial, "Play", "Tutorial_12", false, false, playButton.gameObject),
+            Phase(phases, "Welcome", "Tutorial_7", false, true, true),
+            Phase(phases, "Shop", "Tutorial_8", false, true, true, shopButton.gameObject),
+            Phase(phases, "Wardrobe", "Tutorial_9", false, true, true, wardrobeButton.gameObject),
+            Phase(phases, "Skills", "Tutorial_10", false, true, true, playButton.gameObject),
+            Phase(phases, "Rewards", "Tutorial_11", false, false, false, missionButtons),
+            Phase(phases, "Play", "Tutorial_12", false, false, false, playButton.gameObject),
         };
         Set(tutorial.tutorialPhases[4], "clickToCancel", missionButtons);
         Set(tutorial.tutorialPhases[5], "clickToCancel", new[] { playButton.gameObject });
@@ -182,21 +180,6 @@ public static partial class Scenes
         Set(topPanel, "coinText", Text("Coins", coinBar, "0"));
         Set(topPanel, "expText", Text("Experience", expBar, "0"));
         return topPanel;
-    }
-
-    /// <summary>
-    /// A menu tutorial phase, inactive until the tutorial shows it.
-    /// </summary>
-    static TutorialPhase Phase(TutorialManager tutorial, string name, string key, bool tap, bool connected, params GameObject[] linked)
-    {
-        TutorialPhase phase = Panel(name, tutorial.gameObject, false).AddComponent<TutorialPhase>();
-        phase.textKey = key;
-        phase.clickToContinue = tap;
-        phase.isGameplay = false;
-        phase.connectedToNextPhase = connected;
-        Set(phase, "linkedObjects", linked);
-        Set(phase, "clickToCancel", new GameObject[0]);
-        return phase;
     }
 
     /// <summary>

@@ -3,10 +3,8 @@
 // PackManager with the pack, its cards and the gear and skill card art.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Assets.SimpleLocalization;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -112,8 +110,7 @@ public static partial class Scenes
         Set(selector, "wardrobeScreen", wardrobe);
 
         // A new player owns the items that need no cards.
-        JToken[] data = JObject.Parse(File.ReadAllText(Art.DataFile("Items.json")))["Items"].ToArray();
-        List<(string asset, Customizable category)> items = Art.Items();
+        List<(string asset, Customizable category, int cards)> items = Art.Items();
         CategoryItem[] tiles = new CategoryItem[items.Count];
         for (int i = 0; i < items.Count; i++)
         {
@@ -129,7 +126,7 @@ public static partial class Scenes
             Set(item, "itemLock", overlays[2]);
             Set(item, "ammountText", Text("Count", tile));
             Set(item, "wardrobeScreen", wardrobe);
-            item.isUnlocked = (int)data[i]["Unlock card req"] == 0;
+            item.isUnlocked = items[i].cards == 0;
             tiles[i] = item;
         }
         CategoryLoader loader = selector.gameObject.AddComponent<CategoryLoader>();

@@ -429,7 +429,7 @@ namespace UnityEngine
                 if (cc is Transform t)
                 {
                     t.parent_ = null;
-                    typeof(Transform).GetField("children", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(t, new List<Transform>());
+                    t.children = new List<Transform>();
                     copy.transform = t;
                 }
                 if (cc is MonoBehaviour mb)

@@ -12,7 +12,7 @@ namespace UnityEngine
         public string name;
         internal bool destroyed;
         internal static int nextId;
-        internal readonly int id = ++nextId;
+        internal int id = ++nextId;
 
         public static bool operator ==(Object a, Object b)
         {
@@ -71,7 +71,7 @@ namespace UnityEngine
         internal Object ShallowCopy()
         {
             Object copy = (Object)MemberwiseClone();
-            typeof(Object).GetField("id", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, ++nextId);
+            copy.id = ++nextId;
             return copy;
         }
 
@@ -261,7 +261,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal Transform parent_;
-        internal readonly List<Transform> children = new List<Transform>();
+        internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
         public Vector3 localEulerAngles;
