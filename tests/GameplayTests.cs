@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -18,7 +17,6 @@ public class GameplayTests
     const string PastTutorial = "wait 3\npress G\nwait 3\nclick DebugSettings\nclick ResetLevel\n";
     const string AIOff = "wait 1\nclick DebugSettings\nclick AIPlaying\nclick DebugSettings\n";
 
-    static string Prefs(HostRun host) => File.ReadAllText(Path.Combine(host.DataFolder, "playerprefs.json"));
 
     static float X(string show, string player)
     {
@@ -92,8 +90,8 @@ public class GameplayTests
         Assert.Contains("CoinReward: + 10", end);
         Assert.Contains("RatingChange: +10", end);
         Assert.Contains("Coins: 270", HostRun.Show(output, 8));
-        Assert.Contains("\"rating\":20", Prefs(host));
-        Assert.Contains("\"ach_progress\":\"2,4,0,0,30,0\"", Prefs(host));
+        Assert.Contains("\"rating\":20", host.Prefs());
+        Assert.Contains("\"ach_progress\":\"2,4,0,0,30,0\"", host.Prefs());
     }
 
     [Fact]
@@ -130,7 +128,7 @@ public class GameplayTests
         Assert.Contains("SecondaryCooldown: cooldown fill 0.4", cooling);
         Assert.Matches(@"goal AwayGoal at \([^)]*\) scale \(1\.00, 1\.20", HostRun.Show(output, 4));
         Assert.Matches(@"goal AwayGoal at \([^)]*\) scale \(1\.00, 1\.00", HostRun.Show(output, 5));
-        Assert.Contains("\"abilities\":\"2,50,2,0,0,0,0,0,0,0\"", Prefs(host));
+        Assert.Contains("\"abilities\":\"2,50,2,0,0,0,0,0,0,0\"", host.Prefs());
     }
 
     /// <summary>
@@ -148,10 +146,7 @@ public class GameplayTests
     [InlineData(9, "", @"sprite HomeGoal/Net/Ice\(Clone\): ice_big")]
     public void EachSkillDoesItsEffectAndReverts(int ability, string play, string effect)
     {
-        using HostRun host = new HostRun();
-        Directory.CreateDirectory(host.DataFolder);
-        File.WriteAllText(Path.Combine(host.DataFolder, "playerprefs.json"),
-            "{\"Ints\":{},\"Floats\":{},\"Strings\":{\"selectedAbilities\":\"" + ability + ",-1\"}}");
+        using HostRun host = HostRun.WithPrefs("", "\"selectedAbilities\":\"" + ability + ",-1\"");
         string output = host.Run(PastTutorial + AIOff + "wait 10\nclick PrimarySkill\n" + play + "wait 1.2\nshow\nwait 5.5\nshow");
         Assert.Matches(effect, HostRun.Show(output, 1));
         if (ability != (int)AbilityName.EXTRA_TIME) Assert.DoesNotMatch(effect, HostRun.Show(output, 2));

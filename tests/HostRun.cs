@@ -11,6 +11,24 @@ public sealed class HostRun : IDisposable
 {
     public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+    /// <summary>
+    /// A host on a new data folder that holds saved data: the raw "key":value pairs of the
+    /// stand-in PlayerPrefs file's ints and strings.
+    /// </summary>
+    public static HostRun WithPrefs(string ints, string strings = "")
+    {
+        HostRun host = new HostRun();
+        Directory.CreateDirectory(host.DataFolder);
+        File.WriteAllText(Path.Combine(host.DataFolder, "playerprefs.json"),
+            "{\"Ints\":{" + ints + "},\"Floats\":{},\"Strings\":{" + strings + "}}");
+        return host;
+    }
+
+    /// <summary>
+    /// The saved data as the game left it.
+    /// </summary>
+    public string Prefs() => File.ReadAllText(Path.Combine(DataFolder, "playerprefs.json"));
+
     public string Run(string commands)
     {
         ProcessStartInfo start = new ProcessStartInfo("dotnet")

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -12,11 +11,7 @@ public class MenuTests
     /// </summary>
     static HostRun Player(bool menuTutorialDone = true)
     {
-        HostRun host = new HostRun();
-        Directory.CreateDirectory(host.DataFolder);
-        File.WriteAllText(Path.Combine(host.DataFolder, "playerprefs.json"),
-            "{\"Ints\":{\"gameplayTut\":1" + (menuTutorialDone ? ",\"menuTut\":1" : "") + "},\"Floats\":{},\"Strings\":{}}");
-        return host;
+        return HostRun.WithPrefs("\"gameplayTut\":1" + (menuTutorialDone ? ",\"menuTut\":1" : ""));
     }
 
     const string Tap = "click TapToContinue\nwait 5\n";

@@ -19,11 +19,7 @@ public class PlayTests
     /// </summary>
     static HostRun Fresh(int rating = 0)
     {
-        HostRun host = new HostRun();
-        Directory.CreateDirectory(host.DataFolder);
-        File.WriteAllText(Path.Combine(host.DataFolder, "playerprefs.json"),
-            "{\"Ints\":{\"gameplayTut\":1,\"rating\":" + rating + "},\"Floats\":{},\"Strings\":{}}");
-        return host;
+        return HostRun.WithPrefs("\"gameplayTut\":1,\"rating\":" + rating);
     }
 
     static string Value(string show, string path)

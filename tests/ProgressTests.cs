@@ -36,11 +36,7 @@ public class ProgressTests
 
     static HostRun WithPrefs(string ints, string strings)
     {
-        HostRun host = new HostRun();
-        Directory.CreateDirectory(host.DataFolder);
-        File.WriteAllText(Path.Combine(host.DataFolder, "playerprefs.json"),
-            "{\"Ints\":{\"gameplayTut\":1,\"menuTut\":1" + ints + "},\"Floats\":{},\"Strings\":{" + strings + "}}");
-        return host;
+        return HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1" + ints, strings);
     }
 
     static string Used(params int[] unused) => string.Join(",", Enumerable.Range(0, 19).Select(i => unused.Contains(i) ? "False" : "True"));
@@ -138,7 +134,7 @@ public class ProgressTests
         string show = HostRun.Show(host.Run("wait 2\nclick BattlepassButton\nwait 1\nshow"), 1);
         Assert.DoesNotContain("GreenOverlay", show);
         Assert.False(Pressable(show, "ClaimTier1"));
-        Assert.Contains("\"cycle\":1", File.ReadAllText(Path.Combine(host.DataFolder, "playerprefs.json")));
+        Assert.Contains("\"cycle\":1", host.Prefs());
     }
 
     [Fact]

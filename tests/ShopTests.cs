@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -14,11 +13,7 @@ public class ShopTests
     /// </summary>
     static HostRun Player(string strings = "")
     {
-        HostRun host = new HostRun();
-        Directory.CreateDirectory(host.DataFolder);
-        File.WriteAllText(Path.Combine(host.DataFolder, "playerprefs.json"),
-            "{\"Ints\":{\"gameplayTut\":1,\"menuTut\":1},\"Floats\":{},\"Strings\":{" + strings + "}}");
-        return host;
+        return HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1", strings);
     }
 
     const string Wardrobe = "Canvas/Wardrobe/";
