@@ -11,7 +11,10 @@ public static class Program
     {
         string data = "data";
         for (int i = 0; i < args.Length - 1; i++)
+        {
             if (args[i] == "--data") data = args[i + 1];
+            if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[i + 1]));
+        }
         Directory.CreateDirectory(data);
         Application.persistentDataPath = Path.GetFullPath(data);
 

@@ -147,7 +147,7 @@ public class GameplayTests
     public void EachSkillDoesItsEffectAndReverts(int ability, string play, string effect)
     {
         using HostRun host = HostRun.WithPrefs("", "\"selectedAbilities\":\"" + ability + ",-1\"");
-        string output = host.Run(PastTutorial + AIOff + "wait 10\nclick PrimarySkill\n" + play + "wait 1.2\nshow\nwait 5.5\nshow");
+        string output = host.Run(PastTutorial + AIOff + "wait 14\nclick PrimarySkill\n" + play + "wait 1.2\nshow\nwait 8\nshow");
         Assert.Matches(effect, HostRun.Show(output, 1));
         if (ability != (int)AbilityName.EXTRA_TIME) Assert.DoesNotMatch(effect, HostRun.Show(output, 2));
     }

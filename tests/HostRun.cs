@@ -41,6 +41,8 @@ public sealed class HostRun : IDisposable
         start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
         start.ArgumentList.Add("--data");
         start.ArgumentList.Add(DataFolder);
+        start.ArgumentList.Add("--seed");
+        start.ArgumentList.Add("1");
         using Process process = Process.Start(start);
         Queue<string> errors = new Queue<string>();
         process.ErrorDataReceived += (sender, e) =>
