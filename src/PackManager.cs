@@ -335,6 +335,7 @@ public class PackManager : MonoBehaviour
             if (packType == PackType.RANDOM_ALL)
             {
                 item = GetRandomPackable();
+                isItem = item is Item;
             }
             else if (packType == PackType.RANDOM_SKILL || packType == PackType.SINGLE_SKILL)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -115,36 +116,49 @@ public class ShopTests
     [Fact]
     public void OpenedPacksAddCardsThatTheWardrobeShows()
     {
-        using HostRun host = Player();
-        string output = host.Run("wait 1\nclick ShopButton\nwait 1\nclick BuyPack1\nwait 1\nshow\n" + Open
-            + "click BuyPack0\nwait 1\n" + Open);
-        string pack = HostRun.Show(output, 1);
+        // On this seed the 300-coin pack of both kinds draws skill cards and gear.
+        using HostRun host = HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1,\"gold\":500");
+        string output = host.Run("wait 1\nclick ShopButton\nwait 1\nclick BuyPack2\nwait 1\n" + Open
+            + "click BuyPack1\nwait 1\nshow\n" + Open + "click BuyPack0\nwait 1\n" + Open);
+        Dictionary<string, (int owned, int needed)> gear = new Dictionary<string, (int, int)>();
+        Dictionary<string, string> skills = new Dictionary<string, string>();
+        int[] gearCount = new int[5], skillCount = new int[5];
+        foreach (int show in new[] { 1, 3, 4 })
+        {
+            foreach (Match card in Regex.Matches(HostRun.Show(output, show), @"image Canvas/PackOpening/Card\d/Gear: (.+)\ntext Canvas/PackOpening/Card\d/Count: (\d+) / (\d+)\n"))
+            {
+                gear[card.Groups[1].Value] = (int.Parse(card.Groups[2].Value), int.Parse(card.Groups[3].Value));
+                gearCount[show]++;
+            }
+            foreach (Match card in Regex.Matches(HostRun.Show(output, show), @"image Canvas/PackOpening/Card\d: (\w+)\ntext Canvas/PackOpening/Card\d/Count: (\d+)\n"))
+            {
+                skills[card.Groups[1].Value] = card.Groups[2].Value;
+                skillCount[show]++;
+            }
+        }
+        Assert.True(gearCount[1] >= 1 && skillCount[1] >= 1);
+        Assert.InRange(gearCount[1] + skillCount[1], 2, 4);
+        string pack = HostRun.Show(output, 2);
         Assert.Contains("image Canvas/PackOpening/PackButton/PackTop: RANDOM_GEAR pack top", pack);
         Assert.Contains("text Canvas/PackOpening/TapText: Tap to open", pack);
-
-        string gear = HostRun.Show(output, 2);
-        Assert.Contains("button Canvas/PackOpening/ClaimPrizes", gear);
-        var cards = Regex.Matches(gear, @"image Canvas/PackOpening/Card(\d)/Gear: (.+)\ntext Canvas/PackOpening/Card\1/Count: (\d+) / (\d+)\n");
-        Assert.InRange(cards.Count, 2, 4);
-        string[] skills = Regex.Matches(HostRun.Show(output, 3), @"image Canvas/PackOpening/Card\d: (\w+)\ntext Canvas/PackOpening/Card\d/Count: (\d+)")
-            .Select(m => m.Groups[1].Value + "/Count: " + m.Groups[2].Value).ToArray();
-        Assert.InRange(skills.Length, 2, 4);
+        Assert.Contains("button Canvas/PackOpening/ClaimPrizes", HostRun.Show(output, 3));
+        Assert.InRange(gearCount[3], 2, 4);
+        Assert.InRange(skillCount[4], 2, 4);
 
         string after = host.Run("wait 1\nclick WardrobeButton\nwait 1\nshow\n"
             + string.Concat(new[] { "Clothing", "Face", "Glasses", "Shoe" }.Select(tab => "click " + tab + "Tab\nwait 1\nshow\n"))
             + "click BackButton\nwait 1\nclick PlayButton\nwait 1\nclick PlaySkill1\nwait 1\nshow");
         string wardrobe = string.Concat(Enumerable.Range(1, 5).Select(i => HostRun.Show(after, i)));
-        foreach (Match card in cards)
+        foreach (var (name, (owned, needed)) in gear)
         {
-            int owned = int.Parse(card.Groups[3].Value), needed = int.Parse(card.Groups[4].Value);
             Assert.InRange(owned, 1, needed);
-            string tile = Regex.Match(wardrobe, "button .*/Content/" + card.Groups[2].Value + ".*").Value;
+            string tile = Regex.Match(wardrobe, "button .*/Content/" + name + ".*").Value;
             Assert.DoesNotContain("can't press", tile);
             if (owned < needed)
-                Assert.Contains("/" + card.Groups[2].Value + "/Count: " + owned + " / " + needed, wardrobe);
+                Assert.Contains("/" + name + "/Count: " + owned + " / " + needed, wardrobe);
         }
-        foreach (string skill in skills)
-            Assert.Contains("text Canvas/Skills/Skill_" + skill + "\n", HostRun.Show(after, 6));
+        foreach (var (name, count) in skills)
+            Assert.Contains("text Canvas/Skills/Skill_" + name + "/Count: " + count + "\n", HostRun.Show(after, 6));
     }
 
     [Fact]
