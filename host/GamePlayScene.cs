@@ -418,7 +418,7 @@ public static partial class Scenes
 
     static GameObject IcePrefab()
     {
-        GameObject go = new GameObject("Ice", typeof(SpriteRenderer));
+        GameObject go = new GameObject("Ice", typeof(SpriteRenderer), typeof(PolygonCollider2D));
         Ice ice = go.AddComponent<Ice>();
         Set(ice, "spriteRenderer", go.GetComponent<SpriteRenderer>());
         Set(ice, "smallIce", new[] { Art.Sprite("ice_small"), Art.Sprite("ice_small_cracked") });

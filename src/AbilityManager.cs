@@ -98,7 +98,8 @@ public class AbilityManager : MonoBehaviour
         (side == PlayerSide.HOME ? homePlayer : awayPlayer).UseAbility();
         if (side == humanSide)
         {
-            AbilityName abilityName = (AbilityName)PlayerData.GetData().selectedAbilities[(int)abilityIndex];
+            int[] selectedAbilities = PlayerData.GetData().selectedAbilities;
+            AbilityName abilityName = (AbilityName)(selectedAbilities[0] == -1 ? selectedAbilities[1] : selectedAbilities[(int)abilityIndex]);
             PlayerData.GetData().AddMissionProgress(MissionType.USE_SKILLS,1);
             ConsumeAbility(abilityName);
         }

@@ -16,6 +16,7 @@ public class GameplayTests
     /// </summary>
     const string PastTutorial = "wait 3\npress G\nwait 3\nclick DebugSettings\nclick ResetLevel\n";
     const string AIOff = "wait 1\nclick DebugSettings\nclick AIPlaying\nclick DebugSettings\n";
+    const string Cast = "click PrimarySkill\n";
 
 
     static float X(string show, string player)
@@ -129,25 +130,31 @@ public class GameplayTests
         Assert.Matches(@"goal AwayGoal at \([^)]*\) scale \(1\.00, 1\.20", HostRun.Show(output, 4));
         Assert.Matches(@"goal AwayGoal at \([^)]*\) scale \(1\.00, 1\.00", HostRun.Show(output, 5));
         Assert.Contains("\"abilities\":\"2,50,2,0,0,0,0,0,0,0\"", host.Prefs());
+
+        // Only the second slot picked: its skill sits on the primary button and leaves the inventory.
+        using HostRun second = HostRun.WithPrefs("", "\"selectedAbilities\":\"-1,2\"");
+        Assert.Contains("image Canvas/SkillButtons/PrimarySkill: BIG_GOAL", second.Run(PastTutorial + AIOff + "wait 10\nshow\nclick PrimarySkill\nwait 1"));
+        Assert.Contains("\"abilities\":\"3,50,2,0,0,0,0,0,0,0\"", second.Prefs());
     }
 
     /// <summary>
-    /// The other eight skills, each picked alone: what shows while it works, gone 5.5 s later
-    /// (extra time stays).
+    /// The other eight skills, each picked alone and cast (Cast) before or after some play: what
+    /// shows while it works, gone 8 s later (extra time stays). The frozen own goal keeps out the
+    /// ball that the player, landed past it, pushes in.
     /// </summary>
     [Theory]
-    [InlineData(1, "", @"sprite Ball/Ice\(Clone\): ice_small")]
-    [InlineData(3, "", @"goal HomeGoal at \([^)]*\) scale \(1\.00, 0\.80")]
-    [InlineData(4, "", @"player HomePlayer at \([^)]*\) scale \(0\.59")]
-    [InlineData(5, "", @"player AwayPlayer at \([^)]*\) scale \(0\.(39|4[0-5])")]
-    [InlineData(6, "hold D 0.7\npress Space\n", @"ball at \([-\d.]+, [1-9]\d\.")]
-    [InlineData(7, "", @"Time: 1:2\d")]
-    [InlineData(8, "press G\n", @"(?s)sprite Ball: ball_gold.*HomeScore: 2")]
-    [InlineData(9, "", @"sprite HomeGoal/Net/Ice\(Clone\): ice_big")]
+    [InlineData(1, Cast, @"sprite Ball/Ice\(Clone\): ice_small")]
+    [InlineData(3, Cast, @"goal HomeGoal at \([^)]*\) scale \(1\.00, 0\.80")]
+    [InlineData(4, Cast, @"player HomePlayer at \([^)]*\) scale \(0\.59")]
+    [InlineData(5, Cast, @"player AwayPlayer at \([^)]*\) scale \(0\.(39|4[0-5])")]
+    [InlineData(6, Cast + "hold D 0.7\npress Space\n", @"ball at \([-\d.]+, [1-9]\d\.")]
+    [InlineData(7, Cast, @"Time: 1:2\d")]
+    [InlineData(8, Cast + "press G\n", @"(?s)sprite Ball: ball_gold.*HomeScore: 2")]
+    [InlineData(9, "hold D 0.5\npress W\nhold D 0.3\nwait 0.8\n" + Cast + "hold A 1.6\n", @"(?s)AwayScore: 0.*sprite HomeGoal/Net/Ice\(Clone\): ice_big")]
     public void EachSkillDoesItsEffectAndReverts(int ability, string play, string effect)
     {
         using HostRun host = HostRun.WithPrefs("", "\"selectedAbilities\":\"" + ability + ",-1\"");
-        string output = host.Run(PastTutorial + AIOff + "wait 14\nclick PrimarySkill\n" + play + "wait 1.2\nshow\nwait 8\nshow");
+        string output = host.Run(PastTutorial + AIOff + "wait 14\n" + play + "wait 1.2\nshow\nwait 8\nshow");
         Assert.Matches(effect, HostRun.Show(output, 1));
         if (ability != (int)AbilityName.EXTRA_TIME) Assert.DoesNotMatch(effect, HostRun.Show(output, 2));
     }

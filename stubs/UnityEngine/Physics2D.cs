@@ -163,6 +163,20 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// A collider shaped by the sprite of the SpriteRenderer on its object, kept as the box around
+    /// that sprite.
+    /// </summary>
+    public class PolygonCollider2D : Collider2D
+    {
+        internal override Vector2 Size(Vector3 scale)
+        {
+            SpriteRenderer renderer = GetComponent<SpriteRenderer>();
+            Vector3 size = renderer == null || renderer.sprite == null ? Vector3.zero : renderer.sprite.bounds.size;
+            return new Vector2(size.x * scale.x, size.y * scale.y);
+        }
+    }
+
     public struct RaycastHit2D
     {
         public Collider2D collider;
