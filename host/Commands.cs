@@ -147,10 +147,43 @@ public class Commands
     {
         Button button = target.GetComponent<Button>();
         if (button != null && !button.interactable) throw new HostException(Path(target) + " can't be pressed");
+        string blocked = Blocked(target);
+        if (blocked != null) throw new HostException(Path(target) + " can't be tapped: " + blocked);
         Vector2 at = target.transform.position;
         Pointer(target, at, ExecuteEvents.pointerDownHandler);
         Pointer(target, at, ExecuteEvents.pointerUpHandler);
         Pointer(target, at, ExecuteEvents.pointerClickHandler);
+    }
+
+    /// <summary>
+    /// Whether the object or a parent is scaled to zero, so that nothing of it shows.
+    /// </summary>
+    static bool ScaledToZero(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+            if (t.localScale.x == 0 || t.localScale.y == 0) return true;
+        return false;
+    }
+
+    /// <summary>
+    /// Why a tap on the object can't land, as the engine's raycast takes the topmost target under
+    /// the finger: it is scaled to zero, or an active cover drawn after it fills one of its parents;
+    /// null when it can.
+    /// </summary>
+    static string Blocked(GameObject go)
+    {
+        if (ScaledToZero(go)) return "it is scaled to zero";
+        for (Transform t = go.transform; t.parent != null; t = t.parent)
+        {
+            bool after = false;
+            for (int i = 0; i < t.parent.childCount; i++)
+            {
+                GameObject child = t.parent.GetChild(i).gameObject;
+                if (after && child.activeSelf && child.GetComponent<Scenes.Cover>() != null) return "it is under " + Path(child);
+                after |= child == t.gameObject;
+            }
+        }
+        return null;
     }
 
     void Drag(GameObject target, float x, float y)
@@ -171,7 +204,7 @@ public class Commands
         output.WriteLine("== scene " + SceneManager.ActiveScene + " at " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + " s");
         foreach (GameObject go in Engine.Objects.ToList())
         {
-            if (!go.activeInHierarchy) continue;
+            if (!go.activeInHierarchy || ScaledToZero(go)) continue;
             string path = Path(go);
             foreach (Component c in go.GetComponents<Component>())
             {
@@ -181,7 +214,7 @@ public class Commands
                         output.WriteLine("text " + path + ": " + text.text.Replace("\n", " | "));
                         break;
                     case Button button:
-                        output.WriteLine("button " + path + (button.interactable ? "" : " (can't press)"));
+                        output.WriteLine("button " + path + (button.interactable && Blocked(go) == null ? "" : " (can't press)"));
                         break;
                     case Slider slider:
                         output.WriteLine("slider " + path + ": " + F(slider.value) + " of " + F(slider.maxValue));

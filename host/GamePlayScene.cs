@@ -347,8 +347,10 @@ public static partial class Scenes
     /// </summary>
     static TutorialManager Tutorial(GameObject canvas, params GameObject[] controls)
     {
+        // The overlay lies over the controls; the tutorial's texts and tap object lie over it.
+        GameObject overlay = Panel("Overlay", canvas, false);
+        overlay.AddComponent<Cover>();
         GameObject root = Panel("Tutorial", canvas);
-        GameObject overlay = Panel("Overlay", root, false);
         GameObject textPanel = Panel("TutorialText", root, false);
         TextMeshProUGUI description = Text("Description", textPanel);
         TextMeshProUGUI tap = Text("TapToContinue", root, "Tap to continue");

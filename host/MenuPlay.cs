@@ -45,19 +45,22 @@ public static partial class Scenes
 
     /// <summary>
     /// A skill slot: the card button, its count, the deselect icon (a button when given an action),
-    /// the picked and shadow overlays, and the shop button that switches to the shop.
+    /// the picked and shadow overlays that lie over the card, and the shop button that switches to
+    /// the shop.
     /// </summary>
     static SkillSlot SkillSlot(string name, GameObject parent, MenuScreen shop, UnityAction deselect = null)
     {
         SkillSlot slot = Image(name, parent, "skill_slot").gameObject.AddComponent<SkillSlot>();
         GameObject go = slot.gameObject;
         GameObject deselectIcon = deselect == null ? Image("Deselect", go, "deselect").gameObject : Button("Deselect", go, deselect).gameObject;
+        Set(slot, "content", Button("Card", go));
         Button pickedOverlay = Button("PickedOverlay", go);
         Button shadowOverlay = Button("Shadow", go);
+        pickedOverlay.gameObject.AddComponent<Cover>();
+        shadowOverlay.gameObject.AddComponent<Cover>();
         Button shopButton = Button("Shop", go);
         shopButton.gameObject.AddComponent<ScreenSwitcher>().followingScreen = shop;
         TextMeshProUGUI count = Text("Count", go);
-        Set(slot, "content", Button("Card", go));
         Set(slot, "countsText", count);
         Set(slot, "countGo", count.gameObject);
         Set(slot, "deselectIcon", deselectIcon);

@@ -110,6 +110,7 @@ public static partial class Scenes
         // opening missions or achievements, the back button then shows the last phase, and Play
         // ends it (MenuManager.CompleteMenuTutorial on the Play button).
         GameObject overlay = Panel("TutorialOverlay", m.canvas, false);
+        overlay.AddComponent<Cover>();
         TextMeshProUGUI description = Text("Description", Panel("TutorialText", overlay));
         TextMeshProUGUI tap = Text("TapToContinue", overlay, "Tap to continue");
         tap.gameObject.SetActive(false);
@@ -130,6 +131,9 @@ public static partial class Scenes
         Set(tutorial.tutorialPhases[5], "clickToCancel", new[] { playButton.gameObject });
         backButton.GetComponent<Button>().onClick.AddListener(() => tutorial.ActivatePhase(5));
         m.menuManager.tutorialManager = tutorial;
+        // The click blocker lies over the screens and the tutorial.
+        clickBlocker.AddComponent<Cover>();
+        clickBlocker.transform.SetAsLastSibling();
 
         Settings(m, languageChanger, playerName);
 

@@ -44,7 +44,7 @@ public class GameplayTests
             + "hold D 0.7\npress Space\nwait 3\nshow\nwait 4\nshow\nclick Skip\nshow");
         string joystick = HostRun.Show(output, 1);
         Assert.Contains("Description: Move left and right with the joystick.", joystick);
-        Assert.Contains("image Canvas/Tutorial/Overlay/Joystick/JoystickHandle", joystick);
+        Assert.Contains("image Canvas/Overlay/Joystick/JoystickHandle", joystick);
         Assert.DoesNotContain("JumpButton", joystick);
         Assert.Contains("Description: Now score a goal!", HostRun.Show(output, 2));
         Assert.Contains("button Canvas/SkillButtons/PrimarySkill", HostRun.Show(output, 2));

@@ -20,7 +20,7 @@ public class MenuTests
     public void MenuStartsWithCharacterAndRunsItsTutorialOnce()
     {
         using HostRun host = Player(false);
-        string output = host.Run("wait 2\nshow\nwait 1\n" + Tap + Tap + Tap + Tap + "show\n"
+        string output = host.Run("wait 2\nshow\nwait 1\n" + Tap + Tap + Tap + Tap + "click PlayButton\nwait 1\nshow\n"
             + "click MissionsButton\nwait 1\nclick BackButton\nwait 1\nshow\nclick PlayButton\nwait 1\nshow");
         string start = HostRun.Show(output, 1);
         Assert.Contains("character Canvas/Main/Character: face/ir, shoes/asset 92; zakladne/main menu/idle", start);
@@ -31,6 +31,8 @@ public class MenuTests
         string rewards = HostRun.Show(output, 2);
         Assert.Contains("Description: Complete missions and achievements for rewards.", rewards);
         Assert.Contains("button Canvas/TutorialOverlay/MissionsButton", rewards);
+        // A tap outside the highlighted buttons doesn't land.
+        Assert.Contains("? Canvas/Main/PlayButton can't be tapped", output);
         string last = HostRun.Show(output, 3);
         Assert.Contains("Description: Press Play to find an opponent!", last);
         Assert.Contains("button Canvas/TutorialOverlay/PlayButton", last);

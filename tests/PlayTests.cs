@@ -15,11 +15,11 @@ public class PlayTests
     const string ToLeaderboard = ToPlay + "click LeaderboardButton\nwait 1\nshow\n";
 
     /// <summary>
-    /// A host on a new data folder, past the gameplay tutorial, with the given rating.
+    /// A host on a new data folder, past both tutorials, with the given rating.
     /// </summary>
     static HostRun Fresh(int rating = 0)
     {
-        return HostRun.WithPrefs("\"gameplayTut\":1,\"rating\":" + rating);
+        return HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1,\"rating\":" + rating);
     }
 
     static string Value(string show, string path)
@@ -56,7 +56,7 @@ public class PlayTests
         using HostRun host = Fresh();
         string output = host.Run(ToPlay + "click PlaySkill1\nwait 1\nshow\n"
             + "click Picked1/Deselect\nclick Picked2/Deselect\nclick Skill_FREEZE_BALL/Card\nclick Skill_BIG_GOAL/Card\nshow\n"
-            + "click Picked2/Deselect\nclick Skill_FREEZE_CHARACTER/Card\nshow\nclick Skill_FIREBALL/Shop\nwait 1\nshow");
+            + "click Picked2/Deselect\nclick Skill_FIREBALL/Card\nclick Skill_FREEZE_CHARACTER/Card\nshow\nclick Skill_FIREBALL/Shop\nwait 1\nshow");
         string start = HostRun.Show(output, 1), two = HostRun.Show(output, 2), swapped = HostRun.Show(output, 3);
         Assert.Equal("FREEZE_CHARACTER", Value(start, "Picked1/Card"));
         Assert.Equal("BIG_GOAL", Value(start, "Picked2/Card"));
@@ -65,6 +65,9 @@ public class PlayTests
         Assert.Contains("button Canvas/Skills/Skill_FIREBALL/Shop\n", start);
         Assert.DoesNotContain("Skill_FREEZE_BALL/Shop", start);
         Assert.Contains("Skill_FREEZE_BALL/Card (can't press)", start);
+        // A skill the player owns none of lies under its shadow and can't be picked.
+        Assert.Contains("Skill_FIREBALL/Card (can't press)", start);
+        Assert.Contains("? Canvas/Skills/Skill_FIREBALL/Card can't be tapped", output);
         Assert.Equal("FREEZE_BALL", Value(two, "Picked1/Card"));
         Assert.Equal("BIG_GOAL", Value(two, "Picked2/Card"));
         Assert.Contains("Skill_FREEZE_CHARACTER/Card (can't press)", two);

@@ -13,8 +13,11 @@ using Xunit;
 public class ProgressTests
 {
     const string Tap = "click TapToContinue\nwait 5\n";
-    // A new player: the gameplay tutorial (a goal ends it) and the menu tutorial.
-    const string NewPlayer = "wait 2\npress G\nwait 4\nclick Skip\nwait 3\n" + Tap + Tap + Tap + Tap;
+    // A new player: the gameplay tutorial (tapped through, then a goal ends it) and the menu
+    // tutorial, whose rewards phase ends on opening the missions; back in the menu, its last phase
+    // waits for Play.
+    const string NewPlayer = "wait 3\n" + Tap + Tap + Tap + Tap + Tap + Tap + "press G\nwait 4\nclick Skip\nwait 3\n" + Tap + Tap + Tap + Tap
+        + "click MissionsButton\nwait 1\nclick BackButton\nwait 1\n";
     // A match won with the goal hotkey, then back to the menu.
     const string WinMatch = "click PlayButton\nwait 1\nclick PlayMatch\nwait 8\npress G\nwait 3\npress G\nwait 3\npress G\nwait 3\n"
         + "press G\nwait 3\npress G\nwait 3\npress O\nwait 3\nclick Skip\nwait 3\n";

@@ -114,7 +114,7 @@ public static class LeanTween
             }
             bool end = d.passed >= d.time - 0.0001f;
             float p = end ? 1 : d.passed / d.time;
-            d.apply(d.back ? 1 - p : p);
+            Engine.Guard(() => d.apply(d.back ? 1 - p : p));
             if (!end) continue;
             d.passed = Math.Max(0, d.passed - d.time);
             if (d.pingPong && !d.back)
@@ -126,7 +126,7 @@ public static class LeanTween
             if (d.loops > 0) d.loops--;
             if (d.loops != 0) continue;
             d.done = true;
-            d.onComplete?.Invoke();
+            if (d.onComplete != null) Engine.Guard(d.onComplete);
         }
         tweens.RemoveAll(d => d.done);
     }

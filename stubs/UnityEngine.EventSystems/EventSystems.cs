@@ -86,7 +86,7 @@ namespace UnityEngine.EventSystems
             foreach (Component c in target.components)
                 if (c is T h && !c.destroyed && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);
             foreach (T h in handlers)
-                functor(h, eventData);
+                Engine.Guard(() => functor(h, eventData));
             return handlers.Count > 0;
         }
     }

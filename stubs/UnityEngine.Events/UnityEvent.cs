@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners.
+// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners,
+// each listener's exception logged.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -21,7 +22,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            foreach (UnityAction call in listeners.ToArray()) call();
+            foreach (UnityAction call in listeners.ToArray()) Engine.Guard(() => call());
         }
     }
 
@@ -35,7 +36,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
+            foreach (UnityAction<T0> call in listeners.ToArray()) Engine.Guard(() => call(arg0));
         }
     }
 }

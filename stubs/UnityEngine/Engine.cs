@@ -1,6 +1,7 @@
 // Stand-in for the Unity player loop: keeps the objects of the loaded scenes, runs the script
 // messages (Awake, OnEnable, Start, Update, FixedUpdate, OnDisable, OnDestroy), coroutines,
-// InvokeRepeating, physics and tweens once a frame, and destroys queued objects at its end.
+// InvokeRepeating, physics and tweens once a frame, and destroys queued objects at its end. As in
+// Unity, an exception a script throws is logged and play goes on.
 // Also Time and Input, whose state the host sets.
 using System;
 using System.Collections;
@@ -112,8 +113,24 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                Debug.LogError(e.InnerException);
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// Runs a script's callback as Unity does: an exception it throws is logged with its stack
+        /// and play goes on.
+        /// </summary>
+        internal static void Guard(Action callback)
+        {
+            try
+            {
+                callback();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
             }
         }
 
@@ -229,7 +246,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                // As in Unity, an exception ends only its coroutine and is logged.
+                // As with every script exception, it is logged, and only its coroutine ends.
                 co.done = true;
                 Debug.LogError(e);
                 return;
