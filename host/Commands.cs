@@ -147,8 +147,9 @@ public class Commands
     {
         Button button = target.GetComponent<Button>();
         if (button != null && !button.interactable) throw new HostException(Path(target) + " can't be pressed");
-        string blocked = Blocked(target);
-        if (blocked != null) throw new HostException(Path(target) + " can't be tapped: " + blocked);
+        if (ScaledToZero(target)) throw new HostException(Path(target) + " can't be tapped: it is scaled to zero");
+        GameObject cover = CoverOver(target);
+        if (cover != null) throw new HostException(Path(target) + " can't be tapped: it is under " + Path(cover));
         Vector2 at = target.transform.position;
         Pointer(target, at, ExecuteEvents.pointerDownHandler);
         Pointer(target, at, ExecuteEvents.pointerUpHandler);
@@ -166,20 +167,19 @@ public class Commands
     }
 
     /// <summary>
-    /// Why a tap on the object can't land, as the engine's raycast takes the topmost target under
-    /// the finger: it is scaled to zero, or an active cover drawn after it fills one of its parents;
-    /// null when it can.
+    /// The active cover drawn after the object that fills one of its parents, so that a tap on it
+    /// can't land, as the engine's raycast takes the topmost target under the finger; null when
+    /// there is none.
     /// </summary>
-    static string Blocked(GameObject go)
+    static GameObject CoverOver(GameObject go)
     {
-        if (ScaledToZero(go)) return "it is scaled to zero";
         for (Transform t = go.transform; t.parent != null; t = t.parent)
         {
             bool after = false;
             for (int i = 0; i < t.parent.childCount; i++)
             {
                 GameObject child = t.parent.GetChild(i).gameObject;
-                if (after && child.activeSelf && child.GetComponent<Scenes.Cover>() != null) return "it is under " + Path(child);
+                if (after && child.activeSelf && child.GetComponent<Scenes.Cover>() != null) return child;
                 after |= child == t.gameObject;
             }
         }
@@ -214,7 +214,7 @@ public class Commands
                         output.WriteLine("text " + path + ": " + text.text.Replace("\n", " | "));
                         break;
                     case Button button:
-                        output.WriteLine("button " + path + (button.interactable && Blocked(go) == null ? "" : " (can't press)"));
+                        output.WriteLine("button " + path + (button.interactable && CoverOver(go) == null ? "" : " (can't press)"));
                         break;
                     case Slider slider:
                         output.WriteLine("slider " + path + ": " + F(slider.value) + " of " + F(slider.maxValue));

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -120,45 +119,37 @@ public class ShopTests
         using HostRun host = HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1,\"gold\":500");
         string output = host.Run("wait 1\nclick ShopButton\nwait 1\nclick BuyPack2\nwait 1\n" + Open
             + "click BuyPack1\nwait 1\nshow\n" + Open + "click BuyPack0\nwait 1\n" + Open);
-        Dictionary<string, (int owned, int needed)> gear = new Dictionary<string, (int, int)>();
-        Dictionary<string, string> skills = new Dictionary<string, string>();
-        int[] gearCount = new int[5], skillCount = new int[5];
-        foreach (int show in new[] { 1, 3, 4 })
-        {
-            foreach (Match card in Regex.Matches(HostRun.Show(output, show), @"image Canvas/PackOpening/Card\d/Gear: (.+)\ntext Canvas/PackOpening/Card\d/Count: (\d+) / (\d+)\n"))
-            {
-                gear[card.Groups[1].Value] = (int.Parse(card.Groups[2].Value), int.Parse(card.Groups[3].Value));
-                gearCount[show]++;
-            }
-            foreach (Match card in Regex.Matches(HostRun.Show(output, show), @"image Canvas/PackOpening/Card\d: (\w+)\ntext Canvas/PackOpening/Card\d/Count: (\d+)\n"))
-            {
-                skills[card.Groups[1].Value] = card.Groups[2].Value;
-                skillCount[show]++;
-            }
-        }
-        Assert.True(gearCount[1] >= 1 && skillCount[1] >= 1);
-        Assert.InRange(gearCount[1] + skillCount[1], 2, 4);
+        MatchCollection Gear(int show) => Regex.Matches(HostRun.Show(output, show), @"image Canvas/PackOpening/Card\d/Gear: (.+)\ntext Canvas/PackOpening/Card\d/Count: (\d+) / (\d+)\n");
+        MatchCollection Skills(int show) => Regex.Matches(HostRun.Show(output, show), @"image Canvas/PackOpening/Card\d: (\w+)\ntext Canvas/PackOpening/Card\d/Count: (\d+)\n");
+        Assert.True(Gear(1).Count >= 1 && Skills(1).Count >= 1);
+        Assert.InRange(Gear(1).Count + Skills(1).Count, 2, 4);
         string pack = HostRun.Show(output, 2);
         Assert.Contains("image Canvas/PackOpening/PackButton/PackTop: RANDOM_GEAR pack top", pack);
         Assert.Contains("text Canvas/PackOpening/TapText: Tap to open", pack);
         Assert.Contains("button Canvas/PackOpening/ClaimPrizes", HostRun.Show(output, 3));
-        Assert.InRange(gearCount[3], 2, 4);
-        Assert.InRange(skillCount[4], 2, 4);
+        Assert.InRange(Gear(3).Count, 2, 4);
+        Assert.InRange(Skills(4).Count, 2, 4);
+        // What the player owns is the last count each card showed.
+        int[] opened = { 1, 3, 4 };
+        var gear = opened.SelectMany(Gear).GroupBy(card => card.Groups[1].Value).Select(cards => cards.Last());
+        var skills = opened.SelectMany(Skills).GroupBy(card => card.Groups[1].Value).Select(cards => cards.Last());
 
         string after = host.Run("wait 1\nclick WardrobeButton\nwait 1\nshow\n"
             + string.Concat(new[] { "Clothing", "Face", "Glasses", "Shoe" }.Select(tab => "click " + tab + "Tab\nwait 1\nshow\n"))
             + "click BackButton\nwait 1\nclick PlayButton\nwait 1\nclick PlaySkill1\nwait 1\nshow");
         string wardrobe = string.Concat(Enumerable.Range(1, 5).Select(i => HostRun.Show(after, i)));
-        foreach (var (name, (owned, needed)) in gear)
+        foreach (Match card in gear)
         {
+            string name = card.Groups[1].Value;
+            int owned = int.Parse(card.Groups[2].Value), needed = int.Parse(card.Groups[3].Value);
             Assert.InRange(owned, 1, needed);
             string tile = Regex.Match(wardrobe, "button .*/Content/" + name + ".*").Value;
             Assert.DoesNotContain("can't press", tile);
             if (owned < needed)
                 Assert.Contains("/" + name + "/Count: " + owned + " / " + needed, wardrobe);
         }
-        foreach (var (name, count) in skills)
-            Assert.Contains("text Canvas/Skills/Skill_" + name + "/Count: " + count + "\n", HostRun.Show(after, 6));
+        foreach (Match card in skills)
+            Assert.Contains("text Canvas/Skills/Skill_" + card.Groups[1].Value + "/Count: " + card.Groups[2].Value + "\n", HostRun.Show(after, 6));
     }
 
     [Fact]
