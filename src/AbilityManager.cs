@@ -48,7 +48,7 @@ public class AbilityManager : MonoBehaviour
             this.homeAbilities.Add(new KeyValuePair<AbilityName, IAbility>(skill,ability));
         }
         foreach (var skill in awayAbilities){
-            IAbility ability = AbilityService.AddAbility(homeAbilityCarrier,skill,PlayerSide.AWAY,targets);
+            IAbility ability = AbilityService.AddAbility(awayAbilityCarrier,skill,PlayerSide.AWAY,targets);
             this.awayAbilities.Add(new KeyValuePair<AbilityName, IAbility>(skill,ability));
         }
 

@@ -117,6 +117,7 @@ public class CategoryItem : MonoBehaviour
             if (wardrobeScreen.selectedItem != null)
             {
                 wardrobeScreen.selectedItem.Deselect();
+                wardrobeScreen.selectedItem = this;
             }
             else
             {
@@ -182,7 +183,7 @@ public class CategoryItem : MonoBehaviour
         ammountText.gameObject.SetActive(!locked);
         itemLock.SetActive(locked);
         button.interactable = !locked;
-        itemStatus = ItemStatus.LOCKED;
+        itemStatus = locked ? ItemStatus.LOCKED : ItemStatus.AVAILABLE;
     }
 
     public void SetAvailable(bool available)

@@ -88,9 +88,11 @@ public class EndScreen : MonoBehaviour
     public SkeletonGraphic awayPlayer;
 
     private PlayerSide winnerSide;
+    private PlayerSide playerSide;
     public void SetGraphics(PlayerSide winner, PlayerSide playersSide)
     {
         winnerSide = winner;
+        playerSide = playersSide;
 
         if (winner != playersSide)
         {
@@ -131,7 +133,7 @@ public class EndScreen : MonoBehaviour
         }
         LeanTween.value(this.gameObject, (float value) =>
         {
-            homeRating.text = ((int)(playerRating + value)).ToString();
+            (playerSide == PlayerSide.HOME ? homeRating : awayRating).text = ((int)(playerRating + value)).ToString();
             ratingChange.text = ((int)(ratingGained - value)).ToString();
 
             if (ratingGained > 0)

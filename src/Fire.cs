@@ -19,6 +19,6 @@ public class Fire : MonoBehaviour
     public void Extinguish(){
         LeanTween.color(spriteRenderer.gameObject,Color.white,3f);
         LeanTween.delayedCall(2f,()=>fireParticles.Stop());
-        LeanTween.alpha(this.gameObject,0,2f).setOnComplete(()=>Destroy(this));
+        LeanTween.alpha(this.gameObject,0,2f).setOnComplete(()=>Destroy(this.gameObject));
     }
 }

@@ -45,16 +45,15 @@ public class Ice : MonoBehaviour
         Shake();
     }
     public void Unfreeze(){
-        LeanTween.alpha(this.gameObject,0,0.5f);
-        Destroy(this.gameObject);
+        LeanTween.alpha(this.gameObject,0,0.5f).setOnComplete(()=>Destroy(this.gameObject));
     }
     private void Shake(){
         Vector3 oldPosition = new Vector3(transform.position.x,transform.position.y,transform.position.z);
         float modifier = 10;
         transform.LeanMoveX(oldPosition.x - 1/modifier,0.1f).
-        setOnComplete(()=>transform.LeanMoveY(oldPosition.y + 3/modifier,0.5f)).
-        setOnComplete(()=>transform.LeanMoveX(oldPosition.x  + 2/modifier,0.1f)).
-        setOnComplete(()=>transform.position = oldPosition); 
+        setOnComplete(()=>transform.LeanMoveY(oldPosition.y + 3/modifier,0.5f).
+        setOnComplete(()=>transform.LeanMoveX(oldPosition.x  + 2/modifier,0.1f).
+        setOnComplete(()=>transform.position = oldPosition))); 
     }
 
     void newScale(GameObject theGameObject, Vector2 size)

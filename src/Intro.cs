@@ -101,10 +101,13 @@ public class Intro : MonoBehaviour
         searchText.gameObject.SetActive(false);
         LeanTween.value(gameObject, value =>
             {
-                var colorBg = vsImage.color;
+                var colorBg = backGround.color;
                 colorBg.a = value;
                 backGround.color = colorBg;
-                vsRibbon.color = colorBg;
+                var colorVs = vsImage.color;
+                colorVs.a = value;
+                vsRibbon.color = colorVs;
+                vsImage.color = colorVs;
             }, 1, 0, 1)
             .setOnComplete(() => LeanTween.delayedCall(1f, () =>
             {

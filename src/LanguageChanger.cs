@@ -70,7 +70,7 @@ public class LanguageChanger : MonoBehaviour
         chosenIndex++;
 
         // Wraps on the flag count, so flagSprites needs one sprite per language.
-        if (chosenIndex == flagSprites.Length)
+        if (chosenIndex >= flagSprites.Length)
         {
             chosenIndex = 0;
         }

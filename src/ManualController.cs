@@ -57,6 +57,8 @@ public class ManualController : MonoBehaviour
         }
         else
         {
+            if (controlledCharacter.IsStunned)
+                return;
             if (Input.GetKeyDown(KeyCode.UpArrow) && controlledCharacter.IsGrounded())
             {
                 controlledCharacter.Jump(Vector2.up);

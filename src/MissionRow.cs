@@ -62,10 +62,8 @@ public class MissionRow : MonoBehaviour
         localizedText.LocalizationKey = "Mission_" + ((int)loadedMission.missionType+1);
         localizedText.GetComponent<TextMeshProUGUI>().text = LocalizationManager.Localize("Mission_" + ((int)loadedMission.missionType+1)).Replace("[x]", targetProgress.ToString());
         localizedText.CheckFont();
-        LocalizationManager.LocalizationChanged += () =>
-        {
-            localizedText.CheckFont();
-        };
+        LocalizationManager.LocalizationChanged -= localizedText.CheckFont;
+        LocalizationManager.LocalizationChanged += localizedText.CheckFont;
         SetProgress(currProgress);
     }
 

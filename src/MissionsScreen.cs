@@ -165,7 +165,7 @@ public class MissionsScreen : MonoBehaviour
 
     public void ClaimBigReward()
     {
-        DateTime rewardTime = DateTime.Now.AddSeconds(15);
+        DateTime rewardTime = DateTime.Now.AddHours(BIG_REWARD_COOLDOWN);
         playerData.SaveBigRewardTime(rewardTime);
 
         SetBigRewardProgress(0);

@@ -14,6 +14,7 @@ public class Pack
     {
         this.cardsCount = cardsCount;
         this.totalItems = itemsCount;
+        this.packType = packType;
         this.itemCount = new int[cardsCount];
         this.content = new List<IPackable>();
         this.cost = (Random.Range(0, 20) * 5);

@@ -336,6 +336,11 @@ public class PackManager : MonoBehaviour
             {
                 item = GetRandomPackable();
                 isItem = item is Item;
+                if (item == null)
+                {
+                    i--;
+                    continue;
+                }
             }
             else if (packType == PackType.RANDOM_SKILL || packType == PackType.SINGLE_SKILL)
             {

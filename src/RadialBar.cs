@@ -20,6 +20,7 @@ public class RadialBar : MonoBehaviour
     public void Activate()
     {
         fill.fillAmount = 1;
+        StopAllCoroutines();
         StartCoroutine(Tick());
     }
 

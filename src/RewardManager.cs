@@ -68,10 +68,9 @@ public class RewardManager {
 		coinReward = Mathf.RoundToInt(BASE_GOLD * Mathf.Pow(WIN_MODIFIER, (float)currentRank));
 		expReward = Mathf.RoundToInt(BASE_EXP * Mathf.Pow(WIN_MODIFIER, (float)currentRank));
 		ratingChange = Mathf.RoundToInt(BASE_RATING * Mathf.Pow(RATING_MODIFIER, (float)currentRank));
-		int goalRating = (ratingChange / 2) * (goalScored / 10);
-		int goalCoins = (coinReward / 2) * (goalScored / 10);
-		int goalExp = (expReward /2) * (goalScored / 10);
-		ratingChange += goalRating;
+		int goalRating = Mathf.RoundToInt((ratingChange / 2) * (goalScored / 10f));
+		int goalCoins = Mathf.RoundToInt((coinReward / 2) * (goalScored / 10f));
+		int goalExp = Mathf.RoundToInt((expReward /2) * (goalScored / 10f));
 
 		if (!playerWon) { // Loose rewards
 			coinReward = Mathf.RoundToInt(coinReward * LOOSE_MODIFIER);

@@ -19,7 +19,7 @@ public class ScreenManger : MonoBehaviour
 
     public static void SwitchScreen(MenuScreen screen)
     {
-        if (LeanTween.isTweening(activeScreen.gameObject))
+        if (activeScreen != null && LeanTween.isTweening(activeScreen.gameObject))
         {
             return;
         }

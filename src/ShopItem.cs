@@ -117,6 +117,9 @@ public class ShopItem : MonoBehaviour
             }
             generateList.Remove(item.packType);
         }
+        if (generateList.Count == 0) {
+            generateList.Add(packType);
+        }
         packType = generateList[UnityEngine.Random.Range(0, generateList.Count)];
         PlayerPrefs.SetInt("shopItem_" + this.itemIdx, (int)packType);
     }

@@ -82,17 +82,12 @@ public class ShopScreen : MonoBehaviour
         selectedShopItem = shopItem;
         popupPackPreview.sprite = shopItem.shownSprite;
         popupPriceText.text = shopItem.price.ToString();
-        popupName.LocalizationKey = LocalizationManager.Localize("Pack_" + (int)shopItem.packType);
-        popupDescription.LocalizationKey = LocalizationManager.Localize("Pack_" + (int)shopItem.packType + "_desc");
+        popupName.LocalizationKey = "Pack_" + (int)shopItem.packType;
+        popupDescription.LocalizationKey = "Pack_" + (int)shopItem.packType + "_desc";
 
         int playerCoins = PlayerData.GetData().coins;
 
         popupBuyButton.interactable = shopItem.price <= playerCoins;
-
-        if (shopItem.limitedTime > 0)
-        {
-            shopData.RemoveLimitedPack(shopItem.itemIdx);
-        }
 
     }
 
@@ -111,6 +106,10 @@ public class ShopScreen : MonoBehaviour
         PlayerData playerData = PlayerData.GetData();
         shopData = playerData.GetShopData();
         Debug.Log("StartOpening");
+        if (selectedShopItem.limitedTime > 0)
+        {
+            shopData.RemoveLimitedPack(selectedShopItem.itemIdx);
+        }
         if (selectedShopItem.refreshTime > 0)
         {
             selectedShopItem.MakeUnavailable(selectedShopItem.refreshTime);

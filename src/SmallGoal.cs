@@ -15,7 +15,7 @@ public class SmallGoal : MonoBehaviour,IAbility
     }
     public void Use()
     {
-        resizer = new SizeChanger(targetGoal.gameObject,new Vector2(this.transform.localScale.x,this.transform.localScale.y*targetScale));
+        resizer = new SizeChanger(targetGoal.gameObject,new Vector2(targetGoal.transform.localScale.x,targetGoal.transform.localScale.y*targetScale));
         resizer.ApplyResize(true);
         LeanTween.delayedCall(spellDoration,RevertChanges);
         SoundBoard.PlaySoundEffect(SoundEffect.POWERUP_SMALL);

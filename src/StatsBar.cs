@@ -12,7 +12,7 @@ public class StatsBar : MonoBehaviour
     [SerializeField] TextMeshProUGUI incrementText;
 
     Slider[] sliders;
-    int savedValue;
+    public int savedValue { get; private set; }
 
     public void Init(int currValue, int maxValue)
     {
@@ -51,14 +51,14 @@ public class StatsBar : MonoBehaviour
             normal.value = savedValue;
             red.value = savedValue;
             green.value = tmpValue;
-            AlignIncrementText(green, statValue - savedValue);
+            AlignIncrementText(green, tmpValue - savedValue);
         }
         else
         {
             normal.value = tmpValue;
             red.value = savedValue;
             green.value = tmpValue;
-            AlignIncrementText(red, statValue - savedValue);
+            AlignIncrementText(red, tmpValue - savedValue);
         }
 
         if(tmpValue > savedValue)

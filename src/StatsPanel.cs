@@ -43,7 +43,8 @@ public class StatsPanel : MonoBehaviour
         int ammount = UnityEngine.Random.Range(1, 3);
         if (UnityEngine.Random.Range(0, 2) == 1)
             ammount *= -1;
-        ModifyStat((PlayerStats)UnityEngine.Random.Range(0, 4), ammount);
+        PlayerStats stat = (PlayerStats)UnityEngine.Random.Range(0, 4);
+        ModifyStat(stat, statsBars[(int)stat].savedValue + ammount);
 
     }
 

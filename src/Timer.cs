@@ -79,7 +79,8 @@ public class Timer : MonoBehaviour {
 		if (this.stopTimer == true) {
 			// Revert the timer state
 			this.stopTimer = false;
-			// Starts the coroutine again
+			// Ends the loop that is still waiting, then starts the coroutine again
+			StopAllCoroutines();
 			StartCoroutine("TimeTick");
 		}
 	}
@@ -113,6 +114,7 @@ public class Timer : MonoBehaviour {
 	/// </summary>
 	public void AddTime(int extraTime) {
 		this.remainingTime += extraTime;
+		targetTime = targetTime.AddSeconds(extraTime);
 		// Visual effect for adding time
 		transform.LeanScale(Vector2.one * 1.2f, 0.2f)
             .setLoopPingPong(1).setEaseOutQuad();
@@ -130,6 +132,8 @@ public class Timer : MonoBehaviour {
 			yield return new WaitForSeconds(1);
 			if (this.isRunning) {
 				this.remainingTime--;
+			} else {
+				targetTime = targetTime.AddSeconds(1);
 			}
 
 			// Run the events

@@ -53,7 +53,7 @@ public class GameplayTests
         Assert.DoesNotContain("Description", end);
         Assert.Contains("text Canvas/EndScreen/WinText: You win!", end);
         Assert.Contains("CoinReward: + 10", end);
-        Assert.Contains("ShoeReward: + 15", end);
+        Assert.Contains("ShoeReward: + 16", end);
         Assert.Contains("HomeCharacter: face/ir, shoes/asset 92; zakladne/end screen/victory", end);
         Assert.Contains("HomeRating: 10", HostRun.Show(output, 4));
         Assert.StartsWith("Menu", HostRun.Show(output, 5));
@@ -88,11 +88,11 @@ public class GameplayTests
         Assert.Matches(@"ball at \([^)]*\) stopped", goal);
         string end = HostRun.Show(output, 7);
         Assert.Contains("WinText: You win!", end);
-        Assert.Contains("CoinReward: + 10", end);
-        Assert.Contains("RatingChange: +10", end);
-        Assert.Contains("Coins: 270", HostRun.Show(output, 8));
-        Assert.Contains("\"rating\":20", host.Prefs());
-        Assert.Contains("\"ach_progress\":\"2,4,0,0,30,0\"", host.Prefs());
+        Assert.Contains("CoinReward: + 12", end);
+        Assert.Contains("RatingChange: +12", end);
+        Assert.Contains("Coins: 272", HostRun.Show(output, 8));
+        Assert.Contains("\"rating\":22", host.Prefs());
+        Assert.Contains("\"ach_progress\":\"2,4,0,0,33,0\"", host.Prefs());
     }
 
     [Fact]
@@ -214,9 +214,9 @@ public class GameplayTests
         }
 
         [Theory]
-        [InlineData(0, true, 10, 15, 10)]
+        [InlineData(0, true, 12, 17, 12)]
         [InlineData(0, false, 1, 2, 3)]
-        [InlineData(1000, true, 25, 37, 6)]
+        [InlineData(1000, true, 29, 42, 7)]
         [InlineData(1000, false, 2, 4, -2)]
         public void RewardsGrowWithRankAndShrinkOnALoss(int rating, bool won, int coins, int exp, int ratingChange)
         {
@@ -265,6 +265,11 @@ public class GameplayTests
             timer.PauseTimer();
             Engine.Run(1);
             Assert.Equal(-1, timer.GetRemainingTime());
+            // Stopped and started again within a second, it still counts one a second.
+            timer.StopTimer();
+            timer.StartTimer();
+            Engine.Run(2);
+            Assert.Equal(-3, timer.GetRemainingTime());
             Object.Destroy(timer.gameObject);
             Engine.Frame();
         }

@@ -71,7 +71,7 @@ public class ProgressTests
         Assert.True(Pressable(all, "ClaimBigReward"));
         Assert.Contains("text Canvas/PackOpening/Card0/Count:", HostRun.Show(output, 4));
         string after = HostRun.Show(output, 5);
-        Assert.Matches("^0h, 0min, 1?[0-9]s$", Value(after, "RewardTime"));
+        Assert.Matches("^1h, 59min, [0-9]+s$", Value(after, "RewardTime"));
         Assert.False(Pressable(after, "ClaimBigReward"));
 
         string again = HostRun.Show(host.Run("wait 2\nclick MissionsButton\nwait 1\nshow"), 1);

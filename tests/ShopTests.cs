@@ -166,6 +166,29 @@ public class ShopTests
         Assert.DoesNotContain("Card1", output);
     }
 
+    [Fact]
+    public void MysteryPackOfAPlayerWithAllGearHoldsOnlySkillCards()
+    {
+        using HostRun host = HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1,\"gold\":500",
+            "\"ownedItems\":\"" + string.Join(",", Enumerable.Repeat(999, 66)) + "\"");
+        string output = host.Run("wait 1\nclick ShopButton\nwait 1\nclick BuyPack2\nwait 1\nclick PackButton\nwait 4\nshow");
+        Assert.Matches(@"image Canvas/PackOpening/Card0: [A-Z_]+\ntext Canvas/PackOpening/Card0/Count: \d+\n", output);
+        Assert.DoesNotContain("/Gear: ", output);
+    }
+
+    [Fact]
+    public void RandomPackWhoseRowHoldsEveryOtherCategoryKeepsItsOwn()
+    {
+        // The hats pack turned to glasses and its offer still runs; the shoes pack turned to hats and its cooldown is over.
+        string offer = DateTime.Now.AddHours(1).ToString("yyyy-MM-ddTHH:mm:ss");
+        using HostRun host = HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1,\"shopItem_4\":9,\"shopItem_7\":6",
+            "\"limitedPacks\":\"4\",\"packLimitations\":\"" + offer + "\",\"packIds\":\"7\",\"packsExpiration\":\"2020-01-01T00:00:00\"");
+        string output = host.Run("wait 1\nclick ShopButton\nwait 1\nclick GearPacksTab\nwait 1\nshow");
+        Assert.Contains("Pack4/Content: GLASSES pack", output);
+        Assert.Contains("Pack7/Content: HATS pack", output);
+        Assert.Contains("button Canvas/Shop/ShopCategories/GearPacksPanel/Pack7/BuyPack7\n", output);
+    }
+
     [Theory]
     [InlineData(0, 0)]
     [InlineData(9, 0)]
