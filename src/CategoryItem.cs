@@ -27,14 +27,14 @@ public class CategoryItem : MonoBehaviour
     {
         string spriteName;
 
-        foreach (var nameOfSkins in wardrobeScreen.skinChanger.GetSkeletonGraphic().SkeletonData.Skins)
+        foreach (var skin in wardrobeScreen.skinChanger.GetSkeletonGraphic().SkeletonData.Skins)
         {
             spriteName = shownItem.sprite.name;
             if(spriteName.StartsWith("Asset"))
             {
                 spriteName = spriteName.Replace('A', 'a');
             }
-            if (nameOfSkins.Name.EndsWith(spriteName))
+            if (skin.Name.EndsWith(spriteName))
             {
                 break;
             }

@@ -12,9 +12,9 @@ public class CategoryLoader : MonoBehaviour
     private void Awake()
     {
         int index = 0;
-        foreach (Sprite item in spritesToShow)
+        foreach (Sprite sprite in spritesToShow)
         {
-            items[index].shownItem.sprite = item;
+            items[index].shownItem.sprite = sprite;
             index++;
         }
     }

@@ -19,8 +19,8 @@ public class DoubleGoal : MonoBehaviour,IAbility
     {
         ball = target.GetComponent<Ball>();
     }
-    public void SetSecondaryTarget(GameObject gameObject){
-        scoreBoard = gameObject.GetComponent<ScoreBoard>();
+    public void SetSecondaryTarget(GameObject target){
+        scoreBoard = target.GetComponent<ScoreBoard>();
     }
 
     public void Use()

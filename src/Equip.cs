@@ -32,7 +32,7 @@ public class Equip
     {
         get
         {
-            return items[2].assetName;
+            return items[(int)Customizable.FACE].assetName;
         }
     }
 
@@ -53,9 +53,9 @@ public class Equip
         }
     }
 
-    public bool HasItem(Customizable item)
+    public bool HasItem(Customizable itemCategory)
     {
-        return items[((int)item)] != null;
+        return items[((int)itemCategory)] != null;
     }
 
     /// <summary>
@@ -67,9 +67,9 @@ public class Equip
         if(item != null) items[(int)itemCategory].category = itemCategory;
     }
 
-    public Item GetItem(Customizable item)
+    public Item GetItem(Customizable itemCategory)
     {
-        return items[((int)item)];
+        return items[((int)itemCategory)];
     }
 
     public override string ToString()

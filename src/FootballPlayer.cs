@@ -71,9 +71,9 @@ public class FootballPlayer : MonoBehaviour
     {
     }
 
-    public void SetBallColider(GameObject gameObject)
+    public void SetBallColider(GameObject ball)
     {
-        collidingBall = gameObject;
+        collidingBall = ball;
     }
 
     private void CheckForSteps()
@@ -274,9 +274,9 @@ public class FootballPlayer : MonoBehaviour
 
     public bool IsGrounded()
     {
-        float extraHeightText = 0.01f;
+        float extraHeight = 0.01f;
 
-        Vector2 position = new Vector2(playerCollider.bounds.center.x, playerCollider.bounds.center.y - playerCollider.bounds.extents.y - extraHeightText);
+        Vector2 position = new Vector2(playerCollider.bounds.center.x, playerCollider.bounds.center.y - playerCollider.bounds.extents.y - extraHeight);
 
         RaycastHit2D raycastHit = Physics2D.Raycast(position, Vector2.down, 0.05f);
 

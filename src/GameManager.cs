@@ -78,11 +78,11 @@ public class GameManager : MonoBehaviour
             SoundBoard.ToggleMusic(true);
         }
         playerData = PlayerData.GetData();
-        var prevMusicVol = playerData.musicVolume;
+        var musicVolume = playerData.musicVolume;
         //Fade in music
         if (SoundBoard.musicAudioSource != null)
         {
-            LeanTween.value(gameObject, value => { SoundBoard.musicAudioSource.volume = value; }, 0, prevMusicVol, 3)
+            LeanTween.value(gameObject, value => { SoundBoard.musicAudioSource.volume = value; }, 0, musicVolume, 3)
                 .setEaseInCubic();
         }
 
@@ -127,14 +127,14 @@ public class GameManager : MonoBehaviour
 
         for (var i = 0; i < playerData.selectedAbilities.Length; i++)
         {
-            if (playerData.selectedAbilities[i] != -1)
+            if (playerData.selectedAbilities[i] != (int) AbilityName.BLANK)
                 humanAbilities.Add((AbilityName) playerData.selectedAbilities[i]);
         }
 
 
         for (int i = 0; i < playerData.selectedAbilities.Length; i++)
         {
-            var newAbility = (AbilityName) Random.Range(0, 10);
+            var newAbility = (AbilityName) Random.Range(0, PlayerData.ABILITY_COUNT);
 
             if (computerAbilities.Contains(newAbility))
                 i -= 1;
@@ -197,33 +197,33 @@ public class GameManager : MonoBehaviour
     public void SetStats(Equip equip, FootballPlayer footballPlayer)
     {
         //BASE STATS
-        var jumpBase = 5.5f;
-        var moveSpeedBase = 7.5f;
-        var scale = 6.75f;
-        var kickStrengthBase = 10f;
+        var moveSpeedBase = 5.5f;
+        var moveSpeedMax = 7.5f;
+        var jumpBase = 6.75f;
+        var jumpMax = 10f;
         var scaleBase = 0.485f;
-        var scaleDifference = 0.625f;
-        var kickingStrength = 9f;
+        var scaleMax = 0.625f;
+        var kickStrengthBase = 9f;
         var kickStrengthMax = 13.6f;
 
         int[] equipStats = equip.GetStats();
-        float[] baseStats = {kickingStrength, jumpBase, scaleBase, scale};
-        float[] differenceStats =
-            {kickStrengthMax, moveSpeedBase, scaleDifference, kickStrengthBase};
+        float[] baseStats = {kickStrengthBase, moveSpeedBase, scaleBase, jumpBase};
+        float[] maxStats =
+            {kickStrengthMax, moveSpeedMax, scaleMax, jumpMax};
 
         float[] differences = new float[4];
 
         for (int i = 0; i < differences.Length; i++)
         {
-            differences[i] = (differenceStats[i] - baseStats[i]) * (equipStats[i] / 30.0f);
-            Debug.Log((differences[i] + " = (" + differenceStats[i] + " - " + baseStats[i] + ") * (" + equipStats[i] + " / 30)"));
+            differences[i] = (maxStats[i] - baseStats[i]) * (equipStats[i] / 30.0f);
+            Debug.Log((differences[i] + " = (" + maxStats[i] + " - " + baseStats[i] + ") * (" + equipStats[i] + " / 30)"));
             Debug.Log(differences[i]);
         }
 
-        footballPlayer.movementSpeed = differences[1] + jumpBase;
-        footballPlayer.jumpHeight = differences[3] + scale;
+        footballPlayer.movementSpeed = differences[1] + moveSpeedBase;
+        footballPlayer.jumpHeight = differences[3] + jumpBase;
         footballPlayer.transform.localScale = new Vector2(differences[2] + scaleBase, differences[2] + scaleBase);
-        footballPlayer.kickStrength = differences[0] + kickingStrength;
+        footballPlayer.kickStrength = differences[0] + kickStrengthBase;
     }
 
     /// <summary>
@@ -346,7 +346,7 @@ public class GameManager : MonoBehaviour
             //Play match won win
             var anouncerLine = Random.Range(0, 4) == 0
                 ? (int) SoundEffect.GOAL_REACTION_3
-                : Random.Range(12, 14);
+                : Random.Range((int) SoundEffect.GOAL_REACTION_1, (int) SoundEffect.GOAL_REACTION_3);
             SoundBoard.PlaySoundEffect(SoundEffect.VICTORY);
             //play goal commentary
             SoundBoard.PlaySoundEffect((SoundEffect) anouncerLine);

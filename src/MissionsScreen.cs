@@ -293,26 +293,26 @@ public class MissionsScreen : MonoBehaviour
             }
             idx++;
         }
-        List<int> shuffledAvailableMissionType = new List<int>();
+        List<int> availableMissionTypeIds = new List<int>();
 
         idx = 0;
         foreach (var item in availableMissionTypes)
         {
-            if (item && !shuffledAvailableMissionType.Contains(idx))
+            if (item && !availableMissionTypeIds.Contains(idx))
             {
-                shuffledAvailableMissionType.Add(idx);
+                availableMissionTypeIds.Add(idx);
             }
             idx++;
         }
 
         foreach (var missionRow in missionRows)
         {
-            shuffledAvailableMissionType.Remove((int)missionRow.GetMission().missionType);
+            availableMissionTypeIds.Remove((int)missionRow.GetMission().missionType);
         }
 
-        Debug.Log(String.Format("You have '{0}' missions left and '{1} available mission types'", availableMissionsCount, shuffledAvailableMissionType.Count));
+        Debug.Log(String.Format("You have '{0}' missions left and '{1} available mission types'", availableMissionsCount, availableMissionTypeIds.Count));
 
-        if (shuffledAvailableMissionType.Count == 0)
+        if (availableMissionTypeIds.Count == 0)
         {
             for (int i = 0; i < availableMissionTypes.Length; i++)
             {
@@ -323,23 +323,23 @@ public class MissionsScreen : MonoBehaviour
             return GetAvailableMission();
         }
 
-        int missionTypeId = shuffledAvailableMissionType[UnityEngine.Random.Range(0, shuffledAvailableMissionType.Count)];
+        int missionTypeId = availableMissionTypeIds[UnityEngine.Random.Range(0, availableMissionTypeIds.Count)];
         int missionId = missionTypeId * 3 - 2;
 
         if (missionId <= 0)
         {
             missionId = 0;
         }
-        List<int> shuffledMissionList = new List<int>();
+        List<int> availableMissionIds = new List<int>();
 
         for (int i = 0; i < (missionTypeId == 0 ? 1 : 3); i++)
         {
             if (!playerData.missionsUsed[missionId+i])
             {
-                shuffledMissionList.Add(missionId + i);
+                availableMissionIds.Add(missionId + i);
             }
         }
-        return shuffledMissionList[UnityEngine.Random.Range(0, shuffledMissionList.Count)];
+        return availableMissionIds[UnityEngine.Random.Range(0, availableMissionIds.Count)];
 
     }
 

@@ -92,13 +92,13 @@ public class PlayerData
         LoadMissions();
 
 
-        string lastLogDate = "tejm";
-        DateTime dateLastLoggedIn = DateTime.Parse(PlayerPrefs.GetString(lastLogDate,
+        string lastLoginKey = "tejm";
+        DateTime dateLastLoggedIn = DateTime.Parse(PlayerPrefs.GetString(lastLoginKey,
                                                      DateTime.Now.AddDays(-1).ToString(dateFormat)));
         int lastLoggedInDay = dateLastLoggedIn.DayOfYear;
         if (lastLoggedInDay != DateTime.Now.DayOfYear)
         {
-            PlayerPrefs.SetString(lastLogDate, DateTime.Now.ToString(dateFormat));
+            PlayerPrefs.SetString(lastLoginKey, DateTime.Now.ToString(dateFormat));
             AddMissionProgress(MissionType.LOGIN, 1);
         }
     }
@@ -191,8 +191,7 @@ public class PlayerData
         int i = 0;
         foreach (var item in strings)
         {
-            var val = int.Parse(item);
-            items[i] = val;
+            items[i] = int.Parse(item);
             i++;
         }
         return items;
@@ -234,13 +233,13 @@ public class PlayerData
 
             for (int i = 0; i < generatedMissions.Length; i++)
             {
-                int choosedMission = missionTypes[UnityEngine.Random.Range(0, missionTypes.Count)];
-                int missionId = choosedMission == 0 ? 0 : choosedMission * 3 - UnityEngine.Random.Range(0, 3);
+                int chosenMissionType = missionTypes[UnityEngine.Random.Range(0, missionTypes.Count)];
+                int missionId = chosenMissionType == 0 ? 0 : chosenMissionType * 3 - UnityEngine.Random.Range(0, 3);
                 generatedMissions[i] = missionId;
-                missionTypes.Remove(choosedMission);
+                missionTypes.Remove(chosenMissionType);
                 missionsUsed[missionId] = true;
                 Debug.Log(string.Format("<color=red> Generated mission: {0} </color>." +
-                    " Type is: {1}", missionId, (MissionType)choosedMission));
+                    " Type is: {1}", missionId, (MissionType)chosenMissionType));
             }
             activeMissions = generatedMissions;
             SaveMissions();
@@ -343,12 +342,12 @@ public class PlayerData
     {
         string equpdStr = PlayerPrefs.GetString(EQUP_KEY, $"none,none,ir,none,asset 92");
 
-        Item[] itemsEquiped = new Item[5];
-        string[] itemsS = equpdStr.Split(',');
+        Item[] itemsEquiped = new Item[CUSTOMIZABLE_ITEMS_COUNT];
+        string[] assetNames = equpdStr.Split(',');
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < CUSTOMIZABLE_ITEMS_COUNT; i++)
         {
-            itemsEquiped[i] = itemsS[i].Equals("none") ? null : new Item(itemsS[i]);
+            itemsEquiped[i] = assetNames[i].Equals("none") ? null : new Item(assetNames[i]);
         }
 
 
@@ -390,18 +389,18 @@ public class PlayerData
         string selectedAbils = PlayerPrefs.GetString(SELECTED_ABILITIES_KEY, "0,2");
 
         var abiStr = abilitiesLoaded.Split(',');
-        int[] tmpArr = new int[ABILITY_COUNT];
+        int[] abilities = new int[ABILITY_COUNT];
 
         for (int i = 0; i < ABILITY_COUNT; i++)
         {
-            tmpArr[i] = int.Parse(abiStr[i]);
+            abilities[i] = int.Parse(abiStr[i]);
         }
 
         var selectStr = selectedAbils.Split(',');
         selectedAbilities[0] = int.Parse(selectStr[0]);
         selectedAbilities[1] = int.Parse(selectStr[1]);
 
-        return tmpArr;
+        return abilities;
     }
 
     public void SaveAbilitiesInventory(bool consuming = false)

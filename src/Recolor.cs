@@ -13,18 +13,18 @@ public class Recolor : MonoBehaviour
         }
     }
 
-    static void BlendTextures(Texture2D texture1, Texture2D texture2)
+    static void BlendTextures(Texture2D atlasTexture, Texture2D hatTexture)
     {
-        int startWidth = texture2.width;
-        int startHeight = texture2.height;
+        int hatWidth = hatTexture.width;
+        int hatHeight = hatTexture.height;
 
-        int texture1StartWidth = texture1.width - startWidth;
-        int texture1StartHeight = texture1.height - startHeight;
+        int atlasStartX = atlasTexture.width - hatWidth;
+        int atlasStartY = atlasTexture.height - hatHeight;
 
-        Debug.Log(startWidth + " " + startHeight);
+        Debug.Log(hatWidth + " " + hatHeight);
 
-        Color[] hatPixels = texture2.GetPixels();
-        Color[] atlasHatPixels = texture1.GetPixels(texture1StartWidth, texture1StartHeight, startWidth, startHeight);
+        Color[] hatPixels = hatTexture.GetPixels();
+        Color[] atlasHatPixels = atlasTexture.GetPixels(atlasStartX, atlasStartY, hatWidth, hatHeight);
 
         for (int i = 0; i < hatPixels.Length; i++)
         {
@@ -32,8 +32,8 @@ public class Recolor : MonoBehaviour
             atlasHatPixels[i] = hatPixels[i];
         }
 
-        texture1.SetPixels(texture1StartWidth, texture1StartHeight, startWidth, startHeight, atlasHatPixels);
-        texture1.Apply();
+        atlasTexture.SetPixels(atlasStartX, atlasStartY, hatWidth, hatHeight, atlasHatPixels);
+        atlasTexture.Apply();
 
 
     }

@@ -34,7 +34,6 @@ public class SkinChanger : MonoBehaviour
 
         curr_equip = initEquip;
 
-        var count = 0;
         // Sorting by name puts each category's skins into its own block; "default" and the full
         // skin are left out so they don't shift the blocks.
         foreach (var skin in (isUI ? skeletonGraphics.Skeleton.Data.Skins : skeletonAnimation.skeleton.Data.Skins).OrderBy(element => element.Name))
@@ -42,7 +41,6 @@ public class SkinChanger : MonoBehaviour
             if (skin.Name != "default" && skin.Name != "full_skins/full_skin_1")
             {
                 skinGalery.Add(skin);
-                count++;
             }
         }
 
@@ -55,13 +53,11 @@ public class SkinChanger : MonoBehaviour
         curr_equip = new Equip();
         
 
-        var count = 0;
         foreach (var skin in (isUI ? skeletonGraphics.Skeleton.Data.Skins : skeletonAnimation.skeleton.Data.Skins).OrderBy(element => element.Name))
         {
             if (skin.Name != "default" && skin.Name != "full_skins/full_skin_1")
             {
                 skinGalery.Add(skin);
-                count++;
             }
         }
 
@@ -103,7 +99,6 @@ public class SkinChanger : MonoBehaviour
     public void GetRandomSkin()
     {
         var skeleton = isUI ? skeletonGraphics.Skeleton : skeletonAnimation.skeleton;
-        var skeletonData = skeleton.Data;
         // Only the skeleton changes here; curr_equip keeps its previous items.
         Skin skin = new Skin("Custon-skin");
 
@@ -122,17 +117,16 @@ public class SkinChanger : MonoBehaviour
     public void SetSkin(Equip equip)
     {
         var skeleton = isUI ? skeletonGraphics.Skeleton : skeletonAnimation.skeleton;
-        var skeletonData = skeleton.Data;
         Skin newSkin = new Skin("Custom-skin");
 
         // The array index is cast to Customizable, so items must be ordered like the enum.
         for (int i = 0; i < equip.items.Length; i++)
         {
-            Customizable c = (Customizable)i;
+            Customizable category = (Customizable)i;
 
-            if (equip.HasItem(c))
+            if (equip.HasItem(category))
             {
-                AddSkin(newSkin, c, equip.GetItem(c));
+                AddSkin(newSkin, category, equip.GetItem(category));
             }
         }
 
@@ -188,8 +182,6 @@ public class SkinChanger : MonoBehaviour
 
     public Customizable SetItem(Item item)
     {
-        var skeleton = isUI ? this.skeletonGraphics.Skeleton : skeletonAnimation.skeleton;
-        var skeletonData = skeleton.Data;
 
         // idxs[0] is the category and idxs[1] the position inside that category.
         var idxs = GetItemIdx(item.assetName);
@@ -205,8 +197,6 @@ public class SkinChanger : MonoBehaviour
 
     public void RemoveItem(Item item)
     {
-        var skeleton = isUI ? this.skeletonGraphics.Skeleton : skeletonAnimation.skeleton;
-        var skeletonData = skeleton.Data;
 
         curr_equip.SetItem(item.category, null);
         SetSkin(curr_equip);
@@ -278,21 +268,21 @@ public class SkinChanger : MonoBehaviour
 
    
 
-    public Skin GetRandomItem(Customizable item)
+    public Skin GetRandomItem(Customizable category)
     {
-        int startIdx = GetItemStartIdx(item);
+        int startIdx = GetItemStartIdx(category);
 
         // The upper bound is exclusive, so the pick stays inside the category's block.
-        int idx = UnityEngine.Random.Range(startIdx, startIdx + itemsCount[((int)item)]);
+        int idx = UnityEngine.Random.Range(startIdx, startIdx + itemsCount[((int)category)]);
 
-        Debug.Log($"Item: {item.ToString()} and id: { idx}, startIdx is: { startIdx}... Skin is: { skinGalery[idx]}");
+        Debug.Log($"Item: {category.ToString()} and id: { idx}, startIdx is: { startIdx}... Skin is: { skinGalery[idx]}");
 
         return skinGalery[idx];
     }
 
-    public Skin GetItem(Customizable item, int idx)
+    public Skin GetItem(Customizable category, int idx)
     {
-        int startIdx = GetItemStartIdx(item);
+        int startIdx = GetItemStartIdx(category);
         return skinGalery[startIdx + idx];
     }
 
@@ -301,11 +291,11 @@ public class SkinChanger : MonoBehaviour
         return skinGalery[idx];
     }
 
-    private Skin GetItem(Customizable item, string name)
+    private Skin GetItem(Customizable category, string name)
     {
-        int startIdx = GetItemStartIdx(item);
+        int startIdx = GetItemStartIdx(category);
         // Exact name match inside the category's block only; null when nothing matches.
-        for (int i = 0; i < itemsCount[((int)item)]; i++)
+        for (int i = 0; i < itemsCount[((int)category)]; i++)
         {
             if (skinGalery[startIdx + i].Name == name)
             {
@@ -319,13 +309,13 @@ public class SkinChanger : MonoBehaviour
     /// <summary>
     /// Sum of the sizes of the earlier categories, so category 3 starts at 14 + 14 + 10 = 38.
     /// </summary>
-    private int GetItemStartIdx(Customizable item)
+    private int GetItemStartIdx(Customizable category)
     {
         int count = 0;
         
         for (int i = 0; i < itemsCount.Length; i++)
         {
-            if (i == ((int)item)) // is the type of item
+            if (i == ((int)category)) // is the type of item
             {
                 break;
             }

@@ -31,42 +31,42 @@ public class StatsBar : MonoBehaviour
     }
     public void ModifyStat(int statValue)
     {
-        int tmpValue = statValue;
+        int clampedValue = statValue;
 
-        if(tmpValue > normal.maxValue)
+        if(clampedValue > normal.maxValue)
         {
-            tmpValue = (int)normal.maxValue;
+            clampedValue = (int)normal.maxValue;
         }
-        else if(tmpValue < 0)
+        else if(clampedValue < 0)
         {
-            tmpValue = 0;
+            clampedValue = 0;
         }
-        else if(tmpValue == savedValue)
+        else if(clampedValue == savedValue)
         {
             return;
         }
 
-        if (tmpValue > savedValue)
+        if (clampedValue > savedValue)
         {
             normal.value = savedValue;
             red.value = savedValue;
-            green.value = tmpValue;
-            AlignIncrementText(green, tmpValue - savedValue);
+            green.value = clampedValue;
+            AlignIncrementText(green, clampedValue - savedValue);
         }
         else
         {
-            normal.value = tmpValue;
+            normal.value = clampedValue;
             red.value = savedValue;
-            green.value = tmpValue;
-            AlignIncrementText(red, tmpValue - savedValue);
+            green.value = clampedValue;
+            AlignIncrementText(red, clampedValue - savedValue);
         }
 
-        if(tmpValue > savedValue)
+        if(clampedValue > savedValue)
         {
             incrementText.text = '+' + incrementText.text;
         }
 
-        currValueText.text = "" + tmpValue;
+        currValueText.text = "" + clampedValue;
     }
 
     void AlignIncrementText(Slider slider, int increment = 0)

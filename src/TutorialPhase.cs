@@ -100,7 +100,7 @@ public class TutorialPhase : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    public void Init(GameObject overlay, TutorialPhase tutorialPhase, TextMeshProUGUI descriptor)
+    public void Init(GameObject overlay, TutorialPhase nextPhase, TextMeshProUGUI descriptor)
     {
         this.overlay = overlay;
         this.descriptor = descriptor;
@@ -116,12 +116,12 @@ public class TutorialPhase : MonoBehaviour
 
         foreach (var btn in clickToCancel)
         {
-            var button = btn.GetComponent<EventTrigger>();
-            if (button == null)
+            var eventTrigger = btn.GetComponent<EventTrigger>();
+            if (eventTrigger == null)
             {
-                button = btn.AddComponent<EventTrigger>();
+                eventTrigger = btn.AddComponent<EventTrigger>();
             }
-            button = btn.gameObject.AddComponent(typeof(EventTrigger)) as EventTrigger;
+            eventTrigger = btn.gameObject.AddComponent(typeof(EventTrigger)) as EventTrigger;
             var pointerDown = new EventTrigger.Entry();
 
             // Gameplay phases react on press, menu phases on a full click.
@@ -136,14 +136,14 @@ public class TutorialPhase : MonoBehaviour
                 Deactivate();
 
                 // The entry removes itself, so each phase reacts to the tap only once.
-                button.triggers.Remove(pointerDown);
+                eventTrigger.triggers.Remove(pointerDown);
 
                 // The next phase starts after transitionTime seconds, and only when
                 // connectedToNextPhase is set.
-                if(tutorialPhase != null && connectedToNextPhase)
-                    LeanTween.delayedCall(transitionTime, ()=> tutorialPhase.ActivateTutorial());
+                if(nextPhase != null && connectedToNextPhase)
+                    LeanTween.delayedCall(transitionTime, ()=> nextPhase.ActivateTutorial());
             });
-            button.triggers.Add(pointerDown);
+            eventTrigger.triggers.Add(pointerDown);
         }
     }
 }
