@@ -196,7 +196,6 @@ public class AbilityManager : MonoBehaviour
 
     private void LockAbilities(){
         IAbility[] playerChargedAbilites = humanSide == PlayerSide.HOME ? chargedHomeAbilities : chargedAwayAbilities;
-        List<KeyValuePair< AbilityName,IAbility>> playerNonChargedAbilities = humanSide == PlayerSide.HOME ? homeAbilities : awayAbilities;
         if(playerChargedAbilites[0] != null) skillCooldownPrimary.Activate();
         if(playerChargedAbilites[1] != null) skillCooldownSecondary.Activate();
         primaryAbilityBtn.interactable = false;

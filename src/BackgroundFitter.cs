@@ -14,18 +14,13 @@ public class BackgroundFitter : MonoBehaviour
 
         //find sprite size
 
-        var height = camWidth;
         var sr = gameObject.GetComponent<SpriteRenderer>();
-        var spriteHeight = sr.sprite.bounds.size.y;
         var spriteWidth = sr.sprite.bounds.size.x;
-        var spriteHeightOld = camHeight / spriteHeight;
-        var widthOld = height / spriteWidth;
-
-        var percentage = widthOld;
+        var scale = camWidth / spriteWidth;
 
         // Uniform scale that makes the sprite exactly as wide as the view; a 10-unit view and a
         // 5-unit sprite give scale 2. The height may overflow or fall short.
-        gameObject.transform.localScale = new Vector3(percentage, percentage, 1);
+        gameObject.transform.localScale = new Vector3(scale, scale, 1);
 
         floor.transform.position = center.transform.position;
     }

@@ -173,7 +173,7 @@ public class BattlepassScreen : MonoBehaviour
             }
         }
 
-        progressBar.maxValue = battlepasTiers.Length * 1;
+        progressBar.maxValue = battlepasTiers.Length;
 
         reachedTier = 0;
         for (int i = 0; i < battlepasTiers.Length; i++)
@@ -191,7 +191,7 @@ public class BattlepassScreen : MonoBehaviour
 
         if (exp < tiersTargetSum[tiersTargetSum.Length - 1])
         {
-            float additionalProgress = (exp - tiersTargetSum[reachedTier]) / ((float)tiersTargetSum[reachedTier + 1] - (float)tiersTargetSum[reachedTier]);
+            float additionalProgress = (exp - tiersTargetSum[reachedTier]) / ((float)tiersTargetSum[reachedTier + 1] - tiersTargetSum[reachedTier]);
             progressBar.value += additionalProgress * singleTierSize;
             Debug.Log(string.Format("({0} - {1}) / {2} == {3}, {4}", exp, tiersTargetSum[reachedTier], (float)tiersTargetSum[reachedTier + 1], additionalProgress, progressBar.value));
         }
@@ -199,7 +199,7 @@ public class BattlepassScreen : MonoBehaviour
 
         for (int i = 0; i < battlepasTiers.Length; i++)
         {
-            battlepasTiers[i].Init(i + 1, NumberFormatter.RoundToFive(BASE_GOLD * Mathf.Pow(XP_MULTIPLIER, i)), tiersTargetSum[i]);
+            battlepasTiers[i].Init(i + 1, NumberFormatter.RoundToFive(BASE_GOLD * Mathf.Pow(REWARD_MULTIPLIER, i)), tiersTargetSum[i]);
 
             if (exp >= tiersTargetSum[i])
             {

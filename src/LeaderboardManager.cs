@@ -69,8 +69,7 @@ public class LeaderboardManager : MonoBehaviour
         }
 
         Debug.Log("<color=red> TEXT: " + generatedPlayersString + "</color>");
-        var text = namesFile.text;
-        namesDatabase = text.Split('\n');
+        namesDatabase = namesFile.text.Split('\n');
         loadedPlayers = LoadPlayers();
 
         for(int i=0; i < LEADERBOARD_SIZE; i++)
@@ -133,8 +132,8 @@ public class LeaderboardManager : MonoBehaviour
 
         if (generatedPlayerJson != null && generatedPlayerJson.Count > 0)
         {
-            var prevTextL = File.ReadAllLines(path).ToList<string>();
-            File.WriteAllLines(path, prevTextL.GetRange(0, prevTextL.Count-1).ToArray());
+            var previousLines = File.ReadAllLines(path).ToList<string>();
+            File.WriteAllLines(path, previousLines.GetRange(0, previousLines.Count-1).ToArray());
         }
 
         using (StreamWriter writer = File.AppendText(path))
@@ -197,9 +196,7 @@ public class LeaderboardManager : MonoBehaviour
         {
             Debug.Log($"PARSING EXISTING PLAYERS");
 
-            string dateSave = DATE_SAVE_KEY;
-            var lastRefreshDate = DateTime.Now.ToString(playerData.dateFormat);
-            lastRefreshDate = PlayerPrefs.GetString(dateSave, DateTime.Now.ToString(playerData.dateFormat));
+            var lastRefreshDate = PlayerPrefs.GetString(DATE_SAVE_KEY, DateTime.Now.ToString(playerData.dateFormat));
 
             Debug.Log(lastRefreshDate + " last Refresh<<<");
             Debug.Log((DateTime.Parse(lastRefreshDate) - DateTime.Now).TotalSeconds + " <<<<<<<<<<<");
@@ -210,8 +207,7 @@ public class LeaderboardManager : MonoBehaviour
             {
                 RefreshRatings(rewardManager);
                 Debug.Log($"REFREEEEEEEEEEEESH");
-                string dateKey = DATE_SAVE_KEY;
-                PlayerPrefs.SetString(dateKey, DateTime.Now.AddMinutes(MINUTES_PER_UPDATE).ToString(playerData.dateFormat));
+                PlayerPrefs.SetString(DATE_SAVE_KEY, DateTime.Now.AddMinutes(MINUTES_PER_UPDATE).ToString(playerData.dateFormat));
             }
 
 

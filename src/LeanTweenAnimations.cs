@@ -8,7 +8,6 @@ public class LeanTweenAnimations
     /// </summary>
     public static void Pulse(GameObject gameObject, float time, int pulsesCount = 0, float scaleModifier = 1.2f)
     {
-        var originalScale = gameObject.transform.localScale;
         if (pulsesCount > 0)
         {
             gameObject.LeanScale(gameObject.transform.localScale * scaleModifier, time).setLoopPingPong(pulsesCount);

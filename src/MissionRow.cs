@@ -114,14 +114,14 @@ public class MissionRow : MonoBehaviour
         {
             progress = targetProgress;
         }
-        progressBar.value = (float)progress;
+        progressBar.value = progress;
         if (progress == targetProgress)
         {
             SetClaimable();
         }
         else
         {
-            progressBar.value = (float)progress;
+            progressBar.value = progress;
         }
         progressText.text = progress + " / " + targetProgress;
     }

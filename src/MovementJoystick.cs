@@ -42,7 +42,7 @@ public class MovementJoystick : MonoBehaviour
     public void Drag(BaseEventData baseEventData)
     {
         Vector2 dragPos =
-            (Vector2) (baseEventData as PointerEventData).pointerCurrentRaycast
+            (baseEventData as PointerEventData).pointerCurrentRaycast
                 .worldPosition;
 
         joystickVec = (dragPos - joystickTouchPos).normalized;

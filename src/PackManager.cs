@@ -141,14 +141,14 @@ public class PackManager : MonoBehaviour
 
         packButton.interactable = false;
         backgroundListener.interactable = false;
-        Vector3 test = packTop.transform.localPosition;
-        GameObject temp = packTop.gameObject;
-        LeanTween.rotateZ(temp, 5f, 0.25f);
-        LeanTween.rotateY(temp, 180f, 1f).setEaseOutQuad();
-        LeanTween.rotateY(temp, UnityEngine.Random.Range(720, 1440), 1f).setDelay(1f);
-        LeanTween.moveLocal(temp, new Vector2(-500, 1500), 1f).setEaseInQuad().setOnComplete(() =>
+        Vector3 packTopPosition = packTop.transform.localPosition;
+        GameObject packTopObject = packTop.gameObject;
+        LeanTween.rotateZ(packTopObject, 5f, 0.25f);
+        LeanTween.rotateY(packTopObject, 180f, 1f).setEaseOutQuad();
+        LeanTween.rotateY(packTopObject, UnityEngine.Random.Range(720, 1440), 1f).setDelay(1f);
+        LeanTween.moveLocal(packTopObject, new Vector2(-500, 1500), 1f).setEaseInQuad().setOnComplete(() =>
         {
-            packTop.transform.localPosition = test;
+            packTop.transform.localPosition = packTopPosition;
             packTop.gameObject.SetActive(false);
             claimPrizes.gameObject.SetActive(true);
             packButton.gameObject.SetActive(false);
@@ -176,7 +176,7 @@ public class PackManager : MonoBehaviour
                 itemY -= Screen.height / 2;
                 Vector2 targetPosition = new Vector2(itemX, itemY);
                 item.transform.position = packButton.transform.position;
-                int temp = loadedItemIdx;
+                int itemIdx = loadedItemIdx;
 
                 int curr_ammount = 0;
                 bool isItem = false;
@@ -185,7 +185,7 @@ public class PackManager : MonoBehaviour
                 {
                     foreach (Sprite gearSprite in gearSprites)
                     {
-                        string name = gearSprite.name.ToString();
+                        string name = gearSprite.name;
                         if (name[0] == 'A')
                         {
                             name = name.Replace('A', 'a');
@@ -198,7 +198,7 @@ public class PackManager : MonoBehaviour
                             item.transform.GetChild(0).GetComponent<Image>().sprite = itemSprite;
                             curr_ammount = playerData.ownedItems[((Item)loadedItem).GetItemIdx()];
                             ammountText.text = curr_ammount + " / " + ((Item)loadedItem).maxCards;
-                            playerData.ownedItems[((Item)loadedItem).GetItemIdx()] += loadedPack.itemCount[temp];
+                            playerData.ownedItems[((Item)loadedItem).GetItemIdx()] += loadedPack.itemCount[itemIdx];
                         }
                     }
                 }
@@ -227,9 +227,8 @@ public class PackManager : MonoBehaviour
                     {
                         curr_ammount += 1;
                         SoundBoard.PlaySoundEffect(SoundEffect.CARDS_COUNT);
-                        int num = loadedPack.itemCount[temp];
                         int max = isItem ? ((Item)loadedItem).maxCards : 999;
-                        for (int i = 0; i < loadedPack.itemCount[temp] - 1; i++)
+                        for (int i = 0; i < loadedPack.itemCount[itemIdx] - 1; i++)
                         {
                             if (curr_ammount >= max)
                             {
@@ -307,9 +306,9 @@ public class PackManager : MonoBehaviour
     {
         int cardsCount = packType.Equals(PackType.SINGLE_GEAR) || packType.Equals(PackType.SINGLE_SKILL) ? 1 : UnityEngine.Random.Range(2, 5);
         int items = packType.Equals(PackType.SINGLE_GEAR) || packType.Equals(PackType.SINGLE_SKILL) ? 5 : 8;
-        if ((int)packType >= 6)
+        if (packType >= PackType.HATS)
         {
-            Customizable category = (Customizable)((int)packType - 6);
+            Customizable category = (Customizable)(packType - PackType.HATS);
             int availableItems = PlayerData.GetData().GetAvailableTiers(category);
             if (availableItems < cardsCount)
             {
@@ -361,7 +360,7 @@ public class PackManager : MonoBehaviour
             }
             else
             {
-                Customizable pickedCategory = (Customizable)((int)packType - 6);
+                Customizable pickedCategory = (Customizable)(packType - PackType.HATS);
                 item = GetRandomGearInCategory(pickedCategory);
                 if (item == null)
                 {
@@ -420,22 +419,20 @@ public class PackManager : MonoBehaviour
         }
         else
         {
-            IPackable random = new SkillCard(GetRandomSkillName());
-            return random;
+            return new SkillCard(GetRandomSkillName());
         }
     }
 
     IPackable GetRandomSkill()
     {
-        IPackable random = new SkillCard(GetRandomSkillName());
-        return random;
+        return new SkillCard(GetRandomSkillName());
     }
 
     IPackable GetRandomGearInCategory(Customizable category)
     {
         int idx = 0;
         int categoryCount = category == Customizable.FACE ? 10 : 14;
-        if ((int)category <= 2)
+        if (category <= Customizable.FACE)
         {
             idx += 14 * (int)category;
         }
@@ -449,8 +446,7 @@ public class PackManager : MonoBehaviour
         for (int i = idx; i < idx + categoryCount; i++)
         {
             playerData = PlayerData.GetData();
-            int curIdx = i;
-            if(playerData.ownedItems[curIdx] < playerData.maxItems[curIdx])
+            if(playerData.ownedItems[i] < playerData.maxItems[i])
             {
                 availableItems.Add(i - idx);
             }
@@ -466,8 +462,7 @@ public class PackManager : MonoBehaviour
             Debug.Log("Nothign available");
             return null;
         }
-        int dropChance = (int)manager.GetDropRates()[availableItems.Count - 1];
-        int ratesSum = dropChance;
+        int ratesSum = (int)manager.GetDropRates()[availableItems.Count - 1];
         int randomNum = UnityEngine.Random.Range(0, ratesSum);
         int tierIdx = TierManager.GetTier(manager.GetDropRates(), randomNum);
         return manager.GetItem(category, availableItems[tierIdx]);
@@ -485,8 +480,8 @@ public class PackManager : MonoBehaviour
 
     string GetRandomGearName()
     {
-        string[] temp = skeleton.GetRandomItem((Customizable)UnityEngine.Random.Range(0, 5)).Name.Split('/');
-        string name = temp[temp.Length - 1];
+        string[] pathParts = skeleton.GetRandomItem((Customizable)UnityEngine.Random.Range(0, 5)).Name.Split('/');
+        string name = pathParts[pathParts.Length - 1];
         if (name.StartsWith("Asset"))
         {
             name = name.Replace('A', 'a');
@@ -497,8 +492,7 @@ public class PackManager : MonoBehaviour
 
     string GetRandomSkillName()
     {
-        Sprite temp = skillCardsSprites[UnityEngine.Random.Range(0, skillCardsSprites.Length)];
-        return temp.name;
+        return skillCardsSprites[UnityEngine.Random.Range(0, skillCardsSprites.Length)].name;
     }
 
     string GetGearName(Customizable gearCategory)

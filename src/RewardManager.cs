@@ -65,9 +65,9 @@ public class RewardManager {
 	/// <param name="playerWon">Indicates whether the player won or not.</param>
 	/// <param name="goalScored">The number of goals scored in the match.</param>
 	public void CalculateRewards(bool playerWon, int goalScored) {	
-		coinReward = Mathf.RoundToInt(BASE_GOLD * Mathf.Pow(WIN_MODIFIER, (float)currentRank));
-		expReward = Mathf.RoundToInt(BASE_EXP * Mathf.Pow(WIN_MODIFIER, (float)currentRank));
-		ratingChange = Mathf.RoundToInt(BASE_RATING * Mathf.Pow(RATING_MODIFIER, (float)currentRank));
+		coinReward = Mathf.RoundToInt(BASE_GOLD * Mathf.Pow(WIN_MODIFIER, currentRank));
+		expReward = Mathf.RoundToInt(BASE_EXP * Mathf.Pow(WIN_MODIFIER, currentRank));
+		ratingChange = Mathf.RoundToInt(BASE_RATING * Mathf.Pow(RATING_MODIFIER, currentRank));
 		int goalRating = Mathf.RoundToInt((ratingChange / 2) * (goalScored / 10f));
 		int goalCoins = Mathf.RoundToInt((coinReward / 2) * (goalScored / 10f));
 		int goalExp = Mathf.RoundToInt((expReward /2) * (goalScored / 10f));

@@ -10,7 +10,7 @@ public class ScreenSwitcher : MonoBehaviour
 
     void Start()
     {
-        base.gameObject.GetComponent<Button>().onClick.AddListener(() =>
+        gameObject.GetComponent<Button>().onClick.AddListener(() =>
         {
             ScreenManger.SwitchScreen(followingScreen);
             SoundBoard.PlaySoundEffect(clickSound);

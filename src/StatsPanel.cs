@@ -29,11 +29,9 @@ public class StatsPanel : MonoBehaviour
 
     public void ResetChanges()
     {
-        int i = 0;
         foreach (var item in statsBars)
         {
             item.RevertChanges();
-            i++;
         }
     }
 

@@ -45,9 +45,7 @@ public class WardrobeScreen : MonoBehaviour
     }
 
     public bool IsInCurrentEquip(Item item) {
-        string debug = "";
         foreach(var cItem in GetCurrentEquip().items) {
-            debug += cItem == null ? "empty," : cItem.itemName + ",";
             if (cItem != null && item.assetName == cItem.assetName) {
                 Debug.Log("Yes it is");
                 return true;
