@@ -15,7 +15,7 @@ public class AnimationPlayer
 
     public static void PlayAnimation(SkeletonGraphic skeletonAnimation, string animationName, bool force = true)
     {
-        string baseFolder = "zakladne";
+        string baseFolder = Animation.BASE_FOLDER;
         string animationNameWithFolder = baseFolder + "/" + animationName;
 
         // Unless forced, a request is dropped while anything other than the shop idle is playing.

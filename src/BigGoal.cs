@@ -16,7 +16,7 @@ public class BigGoal : MonoBehaviour,IAbility
     public void Use()
     {
         Debug.Log(targetGoal.name+" <<<<<<<< SMALL GOAL USED");
-        resizer = new SizeChanger(targetGoal.gameObject,new Vector2(targetGoal.transform.localScale.x,targetGoal.transform.localScale.y*1.2f));
+        resizer = new SizeChanger(targetGoal,new Vector2(targetGoal.transform.localScale.x,targetGoal.transform.localScale.y*targetScale));
         resizer.ApplyResize(true);
         LeanTween.delayedCall(spellDoration,RevertChanges);
         SoundBoard.PlaySoundEffect(SoundEffect.POWERUP_BIG);
@@ -24,6 +24,6 @@ public class BigGoal : MonoBehaviour,IAbility
 
     public void SetTarget(GameObject target)
     {
-        targetGoal = target.gameObject;
+        targetGoal = target;
     }
 }

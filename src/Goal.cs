@@ -26,7 +26,7 @@ public class Goal : MonoBehaviour
         ball.RespawnBall();
         SoundBoard.PlaySoundEffect((SoundEffect) (UnityEngine.Random.Range(0, 4) == 0
             ? (int) SoundEffect.GOAL_REACTION_3
-            : UnityEngine.Random.Range(12, 14)));
+            : UnityEngine.Random.Range((int) SoundEffect.GOAL_REACTION_1, (int) SoundEffect.GOAL_REACTION_3)));
         SoundBoard.PlaySoundEffect(SoundEffect.GOAL_NET_1);
         gameManager.GoalScored(goalSide == PlayerSide.HOME ? PlayerSide.AWAY : PlayerSide.HOME);
     }

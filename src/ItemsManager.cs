@@ -87,7 +87,7 @@ public class ItemsManager : MonoBehaviour {
 	/// <returns> A new Item Object from the JSON file </returns>
 	public Item GetItem(Customizable category, int tier) {
 		int itemIndex = 0; // index of the json file, not on the JSON tag
-		int categoryItemsAmount = (category == Customizable.FACE)? 10 : 14; // Faces have different amount of sets
+		int categoryItemsAmount = (category == Customizable.FACE)? 10 : ITEMS_PER_CATEGORY; // Faces have different amount of sets
 		// Gets the first item of that category
  		if (category <= Customizable.FACE) {
 			itemIndex += ITEMS_PER_CATEGORY * (int)category;

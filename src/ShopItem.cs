@@ -106,7 +106,7 @@ public class ShopItem : MonoBehaviour
 
     private void GenerateNewPack() {
         List<PackType> generateList = new List<PackType>();
-        for(int i = 6; i < 10; i++) {
+        for(int i = (int)PackType.HATS; i < 10; i++) {
             generateList.Add((PackType)i);
         }
         int row = this.itemIdx - (this.itemIdx % 4);

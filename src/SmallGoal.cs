@@ -15,7 +15,7 @@ public class SmallGoal : MonoBehaviour,IAbility
     }
     public void Use()
     {
-        resizer = new SizeChanger(targetGoal.gameObject,new Vector2(targetGoal.transform.localScale.x,targetGoal.transform.localScale.y*targetScale));
+        resizer = new SizeChanger(targetGoal,new Vector2(targetGoal.transform.localScale.x,targetGoal.transform.localScale.y*targetScale));
         resizer.ApplyResize(true);
         LeanTween.delayedCall(spellDoration,RevertChanges);
         SoundBoard.PlaySoundEffect(SoundEffect.POWERUP_SMALL);
@@ -23,6 +23,6 @@ public class SmallGoal : MonoBehaviour,IAbility
 
     public void SetTarget(GameObject target)
     {
-        targetGoal = target.gameObject;
+        targetGoal = target;
     }
 }
