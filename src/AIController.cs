@@ -222,7 +222,7 @@ public class AIController : MonoBehaviour
 
         if (isBallInFront() && DistanceToBall() < 1.2f)
         {
-            // When not WAITING, this returns out of Update.
+            // While a kick is under way, this returns out of Update.
             if (footballPlayer.kickingState != KickingState.NONE) return;
             Kick();
         }
@@ -270,7 +270,7 @@ public class AIController : MonoBehaviour
     bool IsBallAbovePlayer()
     {
         // The ball counts as above when it is more than 2 units higher.
-        return ballTransform.transform.position.y - 2 > transform.position.y;
+        return ballTransform.position.y - 2 > transform.position.y;
     }
 
     void MoveForward()

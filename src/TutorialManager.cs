@@ -46,7 +46,6 @@ public class TutorialManager : MonoBehaviour
     {
         this.gameManager = gameManager;
 
-        // Round time is set before GameStart so the tutorial round starts with it.
         gameManager.ROUND_TIME = 540;
 
         gameManager.GameStart();

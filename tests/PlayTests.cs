@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// Skills selection, Play and the leaderboard (jobs 13, 14, 15) through the host, and the rules
+/// Skills selection, Play and the leaderboard through the host, and the rules
 /// they rest on.
 /// </summary>
 public class PlayTests
@@ -51,7 +51,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job13PickingDeselectingAndTheShopAreKeptForTheNextMatch()
+    public void PickingDeselectingAndTheShopAreKeptForTheNextMatch()
     {
         using HostRun host = Fresh();
         string output = host.Run(ToPlay + "click PlaySkill1\nwait 1\nshow\n"
@@ -83,7 +83,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job14PlayShowsTheLeagueAndMeetsAnOpponentFromTheLeaderboard()
+    public void PlayShowsTheLeagueAndMeetsAnOpponentFromTheLeaderboard()
     {
         using HostRun host = Fresh();
         string output = host.Run(ToLeaderboard + "click BackButton\nwait 1\nshow\nclick PlayMatch\nwait 1\nshow");
@@ -107,7 +107,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job15TheLeaderboardIsMadeSavedAndKeptAcrossLaunches()
+    public void TheLeaderboardIsMadeSavedAndKeptAcrossLaunches()
     {
         using HostRun host = Fresh();
         var first = Rows(HostRun.Show(host.Run(ToLeaderboard), 1));

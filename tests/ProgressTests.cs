@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Missions, achievements and the battlepass (jobs 16, 17, 18) through the host, and the rules
+/// Missions, achievements and the battlepass through the host, and the rules
 /// they rest on through the game's own classes.
 /// </summary>
 [Collection("InProcess")]
