@@ -99,7 +99,7 @@ public class AbilityManager : MonoBehaviour
         if (side == humanSide)
         {
             int[] selectedAbilities = PlayerData.GetData().selectedAbilities;
-            AbilityName abilityName = (AbilityName)(selectedAbilities[0] == -1 ? selectedAbilities[1] : selectedAbilities[(int)abilityIndex]);
+            AbilityName abilityName = (AbilityName)(selectedAbilities[0] == (int)AbilityName.BLANK ? selectedAbilities[1] : selectedAbilities[(int)abilityIndex]);
             PlayerData.GetData().AddMissionProgress(MissionType.USE_SKILLS,1);
             ConsumeAbility(abilityName);
         }

@@ -46,7 +46,7 @@ public class PlayScreen : MonoBehaviour
 
         for (int i = 0; i < 2; i++)
         {
-            if (playerData.selectedAbilities[i] != -1)
+            if (playerData.selectedAbilities[i] != (int)AbilityName.BLANK)
             {
                 AbilityName abilityName = (AbilityName)playerData.selectedAbilities[i];
                 skillGalery.SetSlot(skillSlots[i], abilityName);

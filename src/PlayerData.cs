@@ -409,7 +409,7 @@ public class PlayerData
         {
             for (int i = 0; i < selectedAbilities.Length; i++)
             {
-                if(selectedAbilities[i] != -1)
+                if(selectedAbilities[i] != (int)AbilityName.BLANK)
                 {
                     Debug.Log(abilitiesInventory.Length + " <<<<<<<  " + i);
                     Debug.Log(selectedAbilities.Length + " <<<<<<< this.abilitiesInventoryi[]" + selectedAbilities[i]);

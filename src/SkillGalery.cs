@@ -25,7 +25,7 @@ public class SkillGalery : MonoBehaviour
         }
 
         foreach(var ability in PlayerData.GetData().selectedAbilities) {
-            if(ability != -1) {
+            if(ability != (int)AbilityName.BLANK) {
                 SelectAbility((AbilityName)ability);
             }
         }
