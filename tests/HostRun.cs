@@ -25,6 +25,12 @@ public sealed class HostRun : IDisposable
     }
 
     /// <summary>
+    /// A host on a new data folder whose player is past both tutorials, with further ints (each
+    /// after a comma) and strings saved.
+    /// </summary>
+    public static HostRun PastTutorials(string ints = "", string strings = "") => WithPrefs("\"gameplayTut\":1,\"menuTut\":1" + ints, strings);
+
+    /// <summary>
     /// The saved data as the game left it.
     /// </summary>
     public string Prefs() => File.ReadAllText(Path.Combine(DataFolder, "playerprefs.json"));

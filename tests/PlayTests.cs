@@ -19,7 +19,7 @@ public class PlayTests
     /// </summary>
     static HostRun Fresh(int rating = 0)
     {
-        return HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1,\"rating\":" + rating);
+        return HostRun.PastTutorials(",\"rating\":" + rating);
     }
 
     static string Value(string show, string path)

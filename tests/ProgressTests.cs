@@ -37,11 +37,6 @@ public class ProgressTests
 
     static bool Pressable(string show, string name) => Regex.IsMatch(show, "^button \\S*/" + name + "$", RegexOptions.Multiline);
 
-    static HostRun WithPrefs(string ints, string strings)
-    {
-        return HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1" + ints, strings);
-    }
-
     static string Used(params int[] unused) => string.Join(",", Enumerable.Range(0, 19).Select(i => unused.Contains(i) ? "False" : "True"));
 
     [Fact]
@@ -133,7 +128,7 @@ public class ProgressTests
     public void AFullyClaimedPassStartsANewCycleOnTheNextLaunch()
     {
         string claimed = string.Join(",", Enumerable.Repeat("True", 20));
-        using HostRun host = WithPrefs(",\"exp\":10000", "\"battlepassTiers\":\"" + claimed + "\"");
+        using HostRun host = HostRun.PastTutorials(",\"exp\":10000", "\"battlepassTiers\":\"" + claimed + "\"");
         string show = HostRun.Show(host.Run("wait 2\nclick BattlepassButton\nwait 1\nshow"), 1);
         Assert.DoesNotContain("GreenOverlay", show);
         Assert.False(Pressable(show, "ClaimTier1"));
@@ -143,7 +138,7 @@ public class ProgressTests
     [Fact]
     public void TheFourthClaimUnlocksTheBigRewardAlsoAfterARestart()
     {
-        using HostRun host = WithPrefs(",\"bigRewardProgress\":3", "\"missionsActive\":\"3,4,7,10\",\"missionsProgress\":\"0,3,0,0\","
+        using HostRun host = HostRun.PastTutorials(",\"bigRewardProgress\":3", "\"missionsActive\":\"3,4,7,10\",\"missionsProgress\":\"0,3,0,0\","
             + "\"missionsPassed\":\"" + Used(0, 1, 2, 5, 6, 8, 9, 11, 12, 13, 14, 15, 16, 17, 18) + "\"");
         Assert.True(Pressable(HostRun.Show(host.Run("wait 2\nclick MissionsButton\nwait 1\nclick MissionReward2\nwait 1\nshow"), 1), "ClaimBigReward"));
         Assert.True(Pressable(HostRun.Show(host.Run("wait 2\nclick MissionsButton\nwait 1\nshow"), 1), "ClaimBigReward"));
@@ -155,7 +150,7 @@ public class ProgressTests
         // Only the login type is off screen; skill missions 1 and 2 are unused but their type is shown.
         for (int run = 0; run < 4; run++)
         {
-            using HostRun host = WithPrefs("", "\"missionsActive\":\"3,4,7,10\",\"missionsProgress\":\"0,3,0,0\",\"missionsPassed\":\"" + Used(0, 1, 2) + "\"");
+            using HostRun host = HostRun.PastTutorials("", "\"missionsActive\":\"3,4,7,10\",\"missionsProgress\":\"0,3,0,0\",\"missionsPassed\":\"" + Used(0, 1, 2) + "\"");
             string show = HostRun.Show(host.Run("wait 2\nclick MissionsButton\nwait 1\nclick MissionReward2\nwait 1\nshow"), 1);
             Assert.Equal("Log in 1 time(s)", Value(show, "MissionRow2/Description"));
         }

@@ -8,14 +8,6 @@ using Xunit;
 /// </summary>
 public class ShopTests
 {
-    /// <summary>
-    /// A new player past the tutorials, with the saved strings given (as "key":"value" pairs).
-    /// </summary>
-    static HostRun Player(string strings = "")
-    {
-        return HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1", strings);
-    }
-
     const string Wardrobe = "Canvas/Wardrobe/";
     const string Hats = "Canvas/Wardrobe/Categories/HatList/Viewport/Content/";
     const string Offers = "Canvas/Shop/ShopCategories/OffersPanel/";
@@ -24,7 +16,7 @@ public class ShopTests
     [Fact]
     public void WardrobeTriesOnEquipsAndTakesOffAHat()
     {
-        using HostRun host = Player();
+        using HostRun host = HostRun.PastTutorials();
         string output = host.Run("wait 1\nclick WardrobeButton\nwait 1\nshow\nclick beanie\nwait 1\nshow\n"
             + "click ClothingTab\nwait 1\nshow\nclick HatTab\nwait 1\nclick beanie\nwait 1\nclick EquipButton\nwait 1\nshow\n"
             + "click BackButton\nwait 1\nshow\nclick PlayButton\nwait 1\nclick PlayMatch\nwait 3\nshow");
@@ -64,7 +56,7 @@ public class ShopTests
     [Fact]
     public void UnequippedTryOnStaysOutOfTheMatch()
     {
-        using HostRun host = Player();
+        using HostRun host = HostRun.PastTutorials();
         string output = host.Run("wait 1\nclick WardrobeButton\nwait 1\nclick beanie\nwait 1\nclick BackButton\nwait 1\n"
             + "click PlayButton\nwait 1\nclick PlayMatch\nwait 3\nshow");
         Assert.Contains("character HomePlayer: face/ir, shoes/asset 92\n", output);
@@ -74,7 +66,7 @@ public class ShopTests
     [Fact]
     public void ShopShowsItsPacksAndBuysOnlyWhatThePlayerAffords()
     {
-        using HostRun host = Player();
+        using HostRun host = HostRun.PastTutorials();
         string output = host.Run("wait 1\nclick ShopButton\nwait 1\nshow\nclick GearPacksTab\nwait 1\nshow\n"
             + "click CardsTab\nwait 1\nshow\nclick BuyPack8\nwait 1\n" + Open + "show\nwait 61\nshow\n"
             + "click OffersTab\nwait 1\nclick BuyPack1\nwait 1\n" + Open + "click BuyPack0\nwait 1\n" + Open + "show");
@@ -116,7 +108,7 @@ public class ShopTests
     public void OpenedPacksAddCardsThatTheWardrobeShows()
     {
         // On this seed the 300-coin pack of both kinds draws skill cards and gear.
-        using HostRun host = HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1,\"gold\":500");
+        using HostRun host = HostRun.PastTutorials(",\"gold\":500");
         string output = host.Run("wait 1\nclick ShopButton\nwait 1\nclick BuyPack2\nwait 1\n" + Open
             + "click BuyPack1\nwait 1\nshow\n" + Open + "click BuyPack0\nwait 1\n" + Open);
         MatchCollection Gear(int show) => Regex.Matches(HostRun.Show(output, show), @"image Canvas/PackOpening/Card\d/Gear: (.+)\ntext Canvas/PackOpening/Card\d/Count: (\d+) / (\d+)\n");
@@ -159,7 +151,7 @@ public class ShopTests
         int[] owned = new int[66];
         int[] needed = { 2, 4, 6, 10, 15, 20, 30, 40, 50, 65, 80, 100 };
         Array.Copy(needed, 0, owned, 15, needed.Length);
-        using HostRun host = Player("\"ownedItems\":\"" + string.Join(",", owned) + "\"");
+        using HostRun host = HostRun.PastTutorials(strings: "\"ownedItems\":\"" + string.Join(",", owned) + "\"");
         string output = host.Run("wait 1\nclick ShopButton\nwait 1\nclick GearPacksTab\nwait 1\nclick BuyPack5\nwait 1\n"
             + "click PackButton\nwait 4\nshow");
         Assert.Contains("image Canvas/PackOpening/Card0/Gear: spacesuit\ntext Canvas/PackOpening/Card0/Count: 8 / 125", output);
@@ -169,7 +161,7 @@ public class ShopTests
     [Fact]
     public void MysteryPackOfAPlayerWithAllGearHoldsOnlySkillCards()
     {
-        using HostRun host = HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1,\"gold\":500",
+        using HostRun host = HostRun.PastTutorials(",\"gold\":500",
             "\"ownedItems\":\"" + string.Join(",", Enumerable.Repeat(999, 66)) + "\"");
         string output = host.Run("wait 1\nclick ShopButton\nwait 1\nclick BuyPack2\nwait 1\nclick PackButton\nwait 4\nshow");
         Assert.Matches(@"image Canvas/PackOpening/Card0: [A-Z_]+\ntext Canvas/PackOpening/Card0/Count: \d+\n", output);
@@ -181,7 +173,7 @@ public class ShopTests
     {
         // The hats pack turned to glasses and its offer still runs; the shoes pack turned to hats and its cooldown is over.
         string offer = DateTime.Now.AddHours(1).ToString("yyyy-MM-ddTHH:mm:ss");
-        using HostRun host = HostRun.WithPrefs("\"gameplayTut\":1,\"menuTut\":1,\"shopItem_4\":9,\"shopItem_7\":6",
+        using HostRun host = HostRun.PastTutorials(",\"shopItem_4\":9,\"shopItem_7\":6",
             "\"limitedPacks\":\"4\",\"packLimitations\":\"" + offer + "\",\"packIds\":\"7\",\"packsExpiration\":\"2020-01-01T00:00:00\"");
         string output = host.Run("wait 1\nclick ShopButton\nwait 1\nclick GearPacksTab\nwait 1\nshow");
         Assert.Contains("Pack4/Content: GLASSES pack", output);
